@@ -160,8 +160,8 @@ namespace DalvaRia.Sidebar.Gadget_Manager
             return new ManagerActiveGadgetObject()
             {
                 GadgetId = UniquegadgetId,
-                SettingsID = DalvaRia.Sidebar.Gadget_Manager.Security.CreateId(),
-                SettingsAccesKey = DalvaRia.Sidebar.Gadget_Manager.Security.CreateId(),
+                SettingsID = Security.CreateId(),
+                SettingsAccesKey = Security.CreateId(),
                 Location = PositionHelper.GetStartPosition()
             };
         }
