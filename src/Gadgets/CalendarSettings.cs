@@ -62,12 +62,12 @@ namespace DalvaRia.Sidebar.Gadgets
 
 			this._loadedPaths = new List<String>();
 
-			this.rbMonday.Checked = CalendarSettings.Settings.ReadBool("MondayFirst", true);
+			this.rbMonday.Checked = this.Settings.ReadBool("MondayFirst", true);
 
 			String folder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\DalvaRia\SideBar\BuildIn\Calendar\";
 			// "Background" holds either a built-in index as digits or the full path of an imported
 			// copy, as written by Save.
-			String bg = CalendarSettings.Settings.ReadString("Background", "0");
+			String bg = this.Settings.ReadString("Background", "0");
 			Int32 native = -1;
 
 			// A numeric value selects a built-in image. Otherwise native stays -1 and the loop
@@ -95,11 +95,11 @@ namespace DalvaRia.Sidebar.Gadgets
 				}
 			}
 
-			this.cTextColor.BackColor = CalendarSettings.Settings.ReadObject<Color>("TextColor", Color.White);
-			this.cCurrentBackground.BackColor = CalendarSettings.Settings.ReadObject<Color>("SelectBackground", Color.White);
-			this.cCurrentBorder.BackColor = CalendarSettings.Settings.ReadObject<Color>("SelectBackgroundBorder", Color.White);
-			this.cCurrentTextColor.BackColor = CalendarSettings.Settings.ReadObject<Color>("SelectTextColor", Color.DodgerBlue);
-			this.cbShadow.Checked = CalendarSettings.Settings.ReadBool("UseTextShadow", true);
+			this.cTextColor.BackColor = this.Settings.ReadObject<Color>("TextColor", Color.White);
+			this.cCurrentBackground.BackColor = this.Settings.ReadObject<Color>("SelectBackground", Color.White);
+			this.cCurrentBorder.BackColor = this.Settings.ReadObject<Color>("SelectBackgroundBorder", Color.White);
+			this.cCurrentTextColor.BackColor = this.Settings.ReadObject<Color>("SelectTextColor", Color.DodgerBlue);
+			this.cbShadow.Checked = this.Settings.ReadBool("UseTextShadow", true);
 
 			this.pbPreview.BackgroundImage = this._backgrounds[this._bgIndex];
 			this.lblCount.Text = (this._bgIndex + 1) + " of " + this._backgrounds.Count;
@@ -175,8 +175,8 @@ namespace DalvaRia.Sidebar.Gadgets
 			{
 				// If the deleted copy is the stored background, the setting falls back to built-in
 				// 0 so it never names a missing file.
-				if(this._loadedPaths[this._bgIndex - NATIVE_COUNT] == CalendarSettings.Settings.ReadString("Background", "0"))
-					CalendarSettings.Settings.WriteString("Background", "0");
+				if(this._loadedPaths[this._bgIndex - NATIVE_COUNT] == this.Settings.ReadString("Background", "0"))
+					this.Settings.WriteString("Background", "0");
 
 				// Both lists drop the same pair because the path index is computed before either
 				// RemoveAt.
@@ -205,7 +205,7 @@ namespace DalvaRia.Sidebar.Gadgets
 
 			try
 			{
-				Bitmap source = new Bitmap(path);
+				Bitmap source = new Bitmap(new MemoryStream(File.ReadAllBytes(path)));
 				Bitmap image2 = new Bitmap(131, 141);
 				using(Graphics g = Graphics.FromImage(image2))
 				{
@@ -223,22 +223,22 @@ namespace DalvaRia.Sidebar.Gadgets
 
 		public override void Save()
 		{
-			CalendarSettings.Settings.WriteBool("MondayFirst", this.rbMonday.Checked);
+			this.Settings.WriteBool("MondayFirst", this.rbMonday.Checked);
 
 			// Built-ins are stored by index and imports by path. Load tells them apart by whether
 			// the value parses as a number.
 			if(this._bgIndex < NATIVE_COUNT)
-				CalendarSettings.Settings.WriteString("Background", this._bgIndex + "");
+				this.Settings.WriteString("Background", this._bgIndex + "");
 			else
-				CalendarSettings.Settings.WriteString("Background", this._loadedPaths[this._bgIndex - NATIVE_COUNT]);
+				this.Settings.WriteString("Background", this._loadedPaths[this._bgIndex - NATIVE_COUNT]);
 
-			CalendarSettings.Settings.WriteObject<Color>("TextColor", this.cTextColor.BackColor);
-			CalendarSettings.Settings.WriteObject<Color>("SelectBackground", this.cCurrentBackground.BackColor);
-			CalendarSettings.Settings.WriteObject<Color>("SelectBackgroundBorder", this.cCurrentBorder.BackColor);
-			CalendarSettings.Settings.WriteObject<Color>("SelectTextColor", this.cCurrentTextColor.BackColor);
-			CalendarSettings.Settings.WriteBool("UseTextShadow", this.cbShadow.Checked);
+			this.Settings.WriteObject<Color>("TextColor", this.cTextColor.BackColor);
+			this.Settings.WriteObject<Color>("SelectBackground", this.cCurrentBackground.BackColor);
+			this.Settings.WriteObject<Color>("SelectBackgroundBorder", this.cCurrentBorder.BackColor);
+			this.Settings.WriteObject<Color>("SelectTextColor", this.cCurrentTextColor.BackColor);
+			this.Settings.WriteBool("UseTextShadow", this.cbShadow.Checked);
 
-			CalendarSettings.Settings.Save();
+			this.Settings.Save();
 		}
 
 		/// <summary>
@@ -752,7 +752,7 @@ namespace DalvaRia.Sidebar.Gadgets
 		{
 			try
 			{
-				DateTime dt = new DateTime(DateTime.Now.Year, DateTime.Now.Month, day);
+				DateTime dt = new DateTime(2007, 1, day);
 				return dt.ToString("D")[0];
 			}
 			catch { }

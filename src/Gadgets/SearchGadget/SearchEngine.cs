@@ -1,0 +1,11 @@
+using System;
+using System.Drawing;
+
+namespace DalvaRia.Sidebar.Gadgets.SearchGadget
+{
+    [Serializable]
+    internal class SearchEngine
+    {
+        public Image SearchIcon { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace DalvaRia.Sidebar.Gadgets
+{
+    internal class SearchSettings : SettingPanel
+    {
+    }
+}

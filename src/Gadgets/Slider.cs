@@ -1,0 +1,6 @@
+namespace DalvaRia.Sidebar.Gadgets
+{
+    internal sealed class Slider : Gadget
+    {
+    }
+}
