@@ -194,7 +194,7 @@ namespace DalvaRia.Sidebar
         private event ShowMessageHandler ShowMessage;
 
         /// <summary>
-        /// In balloon mode the tip appears only when a newer version was found.
+        /// The balloon tip or the message box appears only when a newer version was found.
         /// </summary>
         private void UpdateChecker_ShowMessage(bool succes, DisplayMode mode)
         {
@@ -205,7 +205,7 @@ namespace DalvaRia.Sidebar
                     _icon.ShowBalloonTip(3);
                 }
             }
-            else
+            else if (succes)
             {
                 if (MessageBox.Show(MESSAGEBOX_MESSAGE, "Updates found.", MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
                     System.Diagnostics.Process.Start(DOWNLOADUPDATE_URL);
