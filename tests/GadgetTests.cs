@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using DalvaRia.Sidebar.Controls;
+using Xunit;
+
+// Windows Forms wants one thread, so the tests run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DalvaRia.Sidebar.Tests
+{
+    /// <summary>
+    /// Hands mouse and key input to a gadget as Windows Forms does.
+    /// </summary>
+    public class InputGadget : Gadget
+    {
+        public InputGadget(SettingPanel panel = null)
+            : base(panel)
+        {
+            SetView(new Bitmap(200, 100));
+        }
+
+        public void Press(int x, int y, int clicks = 1)
+        {
+            OnMouseDown(new MouseEventArgs(MouseButtons.Left, clicks, x, y, 0));
+            OnMouseUp(new MouseEventArgs(MouseButtons.Left, clicks, x, y, 0));
+        }
+
+        public void Type(string text)
+        {
+            foreach (char c in text)
+                OnKeyPress(new KeyPressEventArgs(c));
+        }
+    }
+
+    public class GadgetTests
+    {
+        [Fact]
+        public void TheTopmostControlUnderThePointerGetsTheClickInItsOwnCoordinatesAndTheFocus()
+        {
+            InputGadget gadget = new InputGadget();
+            GTextBox below = new GTextBox { Location = new Point(10, 10), Size = new Size(100, 20) };
+            GButton above = new GButton { Location = new Point(50, 5), Size = new Size(30, 30) };
+            gadget.Controls.Add(below);
+            gadget.Controls.Add(above);
+            List<Point> clicks = new List<Point>();
+            above.OnLeftClick += (sender, location) => clicks.Add(location);
+
+            gadget.Press(60, 15);
+            Assert.Equal(new[] { new Point(10, 10) }, clicks);
+            Assert.True(above.Focused);
+
+            gadget.Press(20, 15);
+            gadget.Type("a b\bc");
+            Assert.Equal("a c", below.Text);
+            Assert.False(above.Focused);
+
+            gadget.Press(150, 80);
+            Assert.False(below.Focused);
+            gadget.Type("x");
+            Assert.Equal("a c", below.Text);
+
+            // The second press of a double-click is not a second left click.
+            gadget.Press(60, 15, 2);
+            Assert.Single(clicks);
+        }
+
+        [Fact]
+        public void ControlsArePaintedInTheirBoundsInGadgetCoordinates()
+        {
+            InputGadget gadget = new InputGadget();
+            GScrollBar bar = new GScrollBar { Location = new Point(120, 10), Size = new Size(15, 60) };
+            Rectangle painted = Rectangle.Empty;
+            bar.Paint += (sender, e) => painted = e.ClipRectangle;
+            gadget.Controls.Add(bar);
+
+            using (Bitmap bitmap = new Bitmap(200, 100))
+                gadget.DrawToBitmap(bitmap, new Rectangle(0, 0, 200, 100));
+
+            Assert.Equal(new Rectangle(120, 10, 15, 60), painted);
+        }
+
+        [Fact]
+        public void ListBoxSelectsTheClickedRowAndScrollsWhenRowsOverflow()
+        {
+            InputGadget gadget = new InputGadget();
+            GListBox list = new GListBox { Location = new Point(10, 10), Size = new Size(100, 44) };
+            gadget.Controls.Add(list);
+            int changes = 0;
+            list.SelectedIndexChanged += (sender, e) => changes++;
+            for (int i = 0; i < 10; i++)
+                list.Items.Add("track " + i);
+
+            gadget.Press(30, 10 + 1 + 14 + 5);
+            Assert.Equal(1, list.SelectedIndex);
+            list.SelectedIndex = 1;
+            Assert.Equal(1, changes);
+
+            // Three rows fit; a press on the scroll bar's lower arrow scrolls the list down.
+            Assert.Equal(0, list.FirstVisibleRow);
+            gadget.Press(10 + 100 - 5, 10 + 44 - 5);
+            Assert.True(list.FirstVisibleRow > 0);
+            gadget.Press(30, 10 + 1 + 5);
+            Assert.Equal(list.FirstVisibleRow, list.SelectedIndex);
+        }
+
+        private sealed class CountingPanel : SettingPanel
+        {
+            public int Loads, Saves;
+
+            public CountingPanel()
+            {
+                Load += (sender, e) =>
+                {
+                    Loads++;
+                    // Press OK once the dialog is up.
+                    BeginInvoke(new Action(() => ((Button)FindForm().Controls[1]).PerformClick()));
+                };
+            }
+
+            public override void Save()
+            {
+                Saves++;
+            }
+        }
+
+        [Fact]
+        public void TheSettingsDialogLoadsTheSamePanelAtEveryOpeningAndSavesOnOk()
+        {
+            CountingPanel panel = new CountingPanel();
+            InputGadget gadget = new InputGadget(panel);
+            List<DialogResult> results = new List<DialogResult>();
+            gadget.SettingsDialogClosed += result => results.Add(result);
+
+            gadget.ShowSettings();
+            gadget.ShowSettings();
+
+            Assert.Equal(2, panel.Loads);
+            Assert.Equal(2, panel.Saves);
+            Assert.Equal(new List<DialogResult> { DialogResult.OK, DialogResult.OK }, results);
+            Assert.Same(gadget.Settings, panel.Settings);
+        }
+    }
+}
