@@ -10,3 +10,13 @@ export SIDEBAR_STUB_LOG="${SIDEBAR_STUB_LOG:-${TMPDIR:-/tmp}/sidebar-stubs.log}"
 if [ -z "${TZ:-}" ] && [ "$(date +%Z)" = UTC ]; then
     export TZ=Atlantic/Reykjavik
 fi
+
+# Native stand-ins, built from their C source here and loaded by Mono from LD_LIBRARY_PATH.
+mkdir -p "$stubs/bin"
+for source in "$stubs"/*.c; do
+    library="$stubs/bin/lib$(basename "$source" .c).so"
+    if [ ! -e "$library" ] || [ "$source" -nt "$library" ]; then
+        gcc -shared -fPIC -O2 -o "$library" "$source" || return 1
+    fi
+done
+export LD_LIBRARY_PATH="$stubs/bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using DalvaRia.Sidebar.Controls;
 using Xunit;
@@ -13,24 +14,30 @@ namespace DalvaRia.Sidebar.Tests
     /// <summary>
     /// Hands mouse and key input to a gadget as Windows Forms does.
     /// </summary>
-    public class InputGadget : Gadget
+    internal static class Input
     {
-        public InputGadget(SettingPanel panel = null)
-            : base(panel)
+        private static void Raise(Gadget gadget, string handler, EventArgs e)
         {
-            SetView(new Bitmap(200, 100));
+            typeof(Gadget).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(gadget, new object[] { e });
         }
 
-        public void Press(int x, int y, int clicks = 1)
+        internal static void Press(Gadget gadget, int x, int y, int clicks = 1)
         {
-            OnMouseDown(new MouseEventArgs(MouseButtons.Left, clicks, x, y, 0));
-            OnMouseUp(new MouseEventArgs(MouseButtons.Left, clicks, x, y, 0));
+            Raise(gadget, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, clicks, x, y, 0));
+            Raise(gadget, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, clicks, x, y, 0));
         }
 
-        public void Type(string text)
+        internal static void Type(Gadget gadget, string text)
         {
             foreach (char c in text)
-                OnKeyPress(new KeyPressEventArgs(c));
+                Raise(gadget, "OnKeyPress", new KeyPressEventArgs(c));
+        }
+
+        internal static Gadget NewGadget(SettingPanel panel = null)
+        {
+            Gadget gadget = new Gadget(panel);
+            gadget.SetView(new Bitmap(200, 100));
+            return gadget;
         }
     }
 
@@ -39,7 +46,7 @@ namespace DalvaRia.Sidebar.Tests
         [Fact]
         public void TheTopmostControlUnderThePointerGetsTheClickInItsOwnCoordinatesAndTheFocus()
         {
-            InputGadget gadget = new InputGadget();
+            Gadget gadget = Input.NewGadget();
             GTextBox below = new GTextBox { Location = new Point(10, 10), Size = new Size(100, 20) };
             GButton above = new GButton { Location = new Point(50, 5), Size = new Size(30, 30) };
             gadget.Controls.Add(below);
@@ -47,29 +54,29 @@ namespace DalvaRia.Sidebar.Tests
             List<Point> clicks = new List<Point>();
             above.OnLeftClick += (sender, location) => clicks.Add(location);
 
-            gadget.Press(60, 15);
+            Input.Press(gadget, 60, 15);
             Assert.Equal(new[] { new Point(10, 10) }, clicks);
             Assert.True(above.Focused);
 
-            gadget.Press(20, 15);
-            gadget.Type("a b\bc");
+            Input.Press(gadget, 20, 15);
+            Input.Type(gadget, "a b\bc");
             Assert.Equal("a c", below.Text);
             Assert.False(above.Focused);
 
-            gadget.Press(150, 80);
+            Input.Press(gadget, 150, 80);
             Assert.False(below.Focused);
-            gadget.Type("x");
+            Input.Type(gadget, "x");
             Assert.Equal("a c", below.Text);
 
             // The second press of a double-click is not a second left click.
-            gadget.Press(60, 15, 2);
+            Input.Press(gadget, 60, 15, 2);
             Assert.Single(clicks);
         }
 
         [Fact]
         public void ControlsArePaintedInTheirBoundsInGadgetCoordinates()
         {
-            InputGadget gadget = new InputGadget();
+            Gadget gadget = Input.NewGadget();
             GScrollBar bar = new GScrollBar { Location = new Point(120, 10), Size = new Size(15, 60) };
             Rectangle painted = Rectangle.Empty;
             bar.Paint += (sender, e) => painted = e.ClipRectangle;
@@ -84,7 +91,7 @@ namespace DalvaRia.Sidebar.Tests
         [Fact]
         public void ListBoxSelectsTheClickedRowAndScrollsWhenRowsOverflow()
         {
-            InputGadget gadget = new InputGadget();
+            Gadget gadget = Input.NewGadget();
             GListBox list = new GListBox { Location = new Point(10, 10), Size = new Size(100, 44) };
             gadget.Controls.Add(list);
             int changes = 0;
@@ -92,16 +99,16 @@ namespace DalvaRia.Sidebar.Tests
             for (int i = 0; i < 10; i++)
                 list.Items.Add("track " + i);
 
-            gadget.Press(30, 10 + 1 + 14 + 5);
+            Input.Press(gadget, 30, 10 + 1 + 14 + 5);
             Assert.Equal(1, list.SelectedIndex);
             list.SelectedIndex = 1;
             Assert.Equal(1, changes);
 
             // Three rows fit; a press on the scroll bar's lower arrow scrolls the list down.
             Assert.Equal(0, list.FirstVisibleRow);
-            gadget.Press(10 + 100 - 5, 10 + 44 - 5);
+            Input.Press(gadget, 10 + 100 - 5, 10 + 44 - 5);
             Assert.True(list.FirstVisibleRow > 0);
-            gadget.Press(30, 10 + 1 + 5);
+            Input.Press(gadget, 30, 10 + 1 + 5);
             Assert.Equal(list.FirstVisibleRow, list.SelectedIndex);
         }
 
@@ -129,7 +136,7 @@ namespace DalvaRia.Sidebar.Tests
         public void TheSettingsDialogLoadsTheSamePanelAtEveryOpeningAndSavesOnOk()
         {
             CountingPanel panel = new CountingPanel();
-            InputGadget gadget = new InputGadget(panel);
+            Gadget gadget = Input.NewGadget(panel);
             List<DialogResult> results = new List<DialogResult>();
             gadget.SettingsDialogClosed += result => results.Add(result);
 
