@@ -27,7 +27,8 @@ namespace DalvaRia.Sidebar
         private GControl _pressed;
         private int _pressedClicks;
         private bool _dragging;
-        private Point _dragOffset;
+        private Point _dragStart;
+        private Point _dragFrom;
         private bool _pointerInside;
 
         public Gadget()
@@ -275,7 +276,8 @@ namespace DalvaRia.Sidebar
             if (e.Button == MouseButtons.Left && (_pressed == null || _pressed.CanMove))
             {
                 _dragging = true;
-                _dragOffset = e.Location;
+                _dragStart = Cursor.Position;
+                _dragFrom = Location;
             }
             Invalidate();
         }
@@ -289,9 +291,12 @@ namespace DalvaRia.Sidebar
                 Invalidate();
             }
 
+            // Screen coordinates, since moves queued before the window moved are relative to
+            // where it was.
             if (_dragging)
             {
-                Location = new Point(Location.X + e.X - _dragOffset.X, Location.Y + e.Y - _dragOffset.Y);
+                Point cursor = Cursor.Position;
+                Location = new Point(_dragFrom.X + cursor.X - _dragStart.X, _dragFrom.Y + cursor.Y - _dragStart.Y);
                 return;
             }
 
