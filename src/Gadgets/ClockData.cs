@@ -1,11 +1,14 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
-using System.Windows.Forms;
-using DalvaRia.Sidebar.Settings;
+using DalvaRia.Sidebar.Utils;
 
 namespace DalvaRia.Sidebar.Gadgets
 {
+    /// <summary>
+    /// A clock skin: the face, the hands (each pointing at 12 with its pivot at the image's
+    /// centre), the centre dot, the centre on the face and the height of the clock's name.
+    /// </summary>
+    [Serializable]
     internal class ClockData
     {
         public Image Pointer_h { get; set; }
@@ -18,54 +21,15 @@ namespace DalvaRia.Sidebar.Gadgets
 
         public void Save(string path)
         {
-            throw new NotImplementedException();
-        }
-    }
-
-    internal static class ClockDataExtensions
-    {
-        public static int GetCount(SettingsManager settings)
-        {
-            throw new NotImplementedException();
+            Serializer.ToFile(path, this);
         }
 
-        public static ClockData LoadClock(int index, SettingsManager settings, bool editable)
+        /// <summary>
+        /// Null when the file is missing or is no skin.
+        /// </summary>
+        public static ClockData Load(string path)
         {
-            throw new NotImplementedException();
-        }
-
-        public static bool IsCustom(int index)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static void DeleteAtIndex(int index, SettingsManager settings)
-        {
-            throw new NotImplementedException();
-        }
-    }
-
-    internal class ClockPointer
-    {
-        public ClockPointer(Image image)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void Draw(Graphics g, float angle, Point center)
-        {
-            throw new NotImplementedException();
-        }
-    }
-
-    internal class ClockSkinCreator : Form
-    {
-        public bool AddMode { get; set; }
-        public ClockData Data { get; set; }
-
-        public void LoadClockImages(ClockData data)
-        {
-            throw new NotImplementedException();
+            return Serializer.FromFile<ClockData>(path);
         }
     }
 }
