@@ -5,6 +5,7 @@ using System.Xml;
 using System.Globalization;
 using System.Threading;
 using DalvaRia.Sidebar.Properties;
+using DalvaRia.Sidebar.Utils;
 
 namespace DalvaRia.Sidebar
 {
@@ -70,8 +71,8 @@ namespace DalvaRia.Sidebar
                     _icon.BalloonTipTitle = "Updates found";
                     _icon.Icon = Resources.Icon_83;
 
-                    _icon.BalloonTipClicked += delegate(object sender, EventArgs e) { System.Diagnostics.Process.Start(DOWNLOADUPDATE_URL); };
-                    _icon.DoubleClick += delegate(object sender, EventArgs e) { System.Diagnostics.Process.Start(DOWNLOADUPDATE_URL); };
+                    _icon.BalloonTipClicked += delegate(object sender, EventArgs e) { Shell.Open(DOWNLOADUPDATE_URL); };
+                    _icon.DoubleClick += delegate(object sender, EventArgs e) { Shell.Open(DOWNLOADUPDATE_URL); };
                 }
 
                 // The icon is shown before the result is known. CheckForUpdatesProcess hides it
@@ -208,7 +209,7 @@ namespace DalvaRia.Sidebar
             else if (succes)
             {
                 if (MessageBox.Show(MESSAGEBOX_MESSAGE, "Updates found.", MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
-                    System.Diagnostics.Process.Start(DOWNLOADUPDATE_URL);
+                    Shell.Open(DOWNLOADUPDATE_URL);
             }
         }
 
