@@ -12,7 +12,8 @@ using Xunit;
 namespace DalvaRia.Sidebar.Tests
 {
     /// <summary>
-    /// A feed of six items (the third without a guid) served by the web server stand-in.
+    /// The web server stand-in on a folder of its own, holding a feed of six items (the third
+    /// without a guid).
     /// </summary>
     public sealed class FeedServer : IDisposable
     {
@@ -20,7 +21,7 @@ namespace DalvaRia.Sidebar.Tests
 
         public FeedServer()
         {
-            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string folder = Folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(folder);
             string items = "";
             for (int i = 1; i <= 6; i++)
@@ -32,10 +33,15 @@ namespace DalvaRia.Sidebar.Tests
             int port = 20000 + new Random().Next(20000);
             string stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs"));
             _server = Process.Start(new ProcessStartInfo("python3", Path.Combine(stubs, "webserver.py") + " " + folder + " " + port) { UseShellExecute = false });
-            Address = "http://127.0.0.1:" + port + "/feed.xml";
+            Proxy = "http://127.0.0.1:" + port;
+            Address = Proxy + "/feed.xml";
             for (int i = 0; i < 50 && RssManager.GetRssItems(Address).Count == 0; i++)
                 Thread.Sleep(100);
         }
+
+        public string Folder { get; private set; }
+
+        public string Proxy { get; private set; }
 
         public string Address { get; private set; }
 
