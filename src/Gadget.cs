@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using DalvaRia.Sidebar.Controls;
@@ -205,22 +206,15 @@ namespace DalvaRia.Sidebar
         /// </summary>
         private Rectangle GetChromeRectangle(ChromeButtons button)
         {
-            int slot = 0;
-            if (button == ChromeButtons.None)
+            List<ChromeButtons> shown = new List<ChromeButtons> { ChromeButtons.Close };
+            if (_settingPanel != null)
+                shown.Add(ChromeButtons.Settings);
+            if (ShowEnlargeButton)
+                shown.Add(ChromeButtons.Enlarge);
+
+            int slot = shown.IndexOf(button);
+            if (slot < 0)
                 return Rectangle.Empty;
-            if (button != ChromeButtons.Close)
-            {
-                slot++;
-                if (button == ChromeButtons.Settings && _settingPanel == null)
-                    return Rectangle.Empty;
-                if (button == ChromeButtons.Enlarge)
-                {
-                    if (!ShowEnlargeButton)
-                        return Rectangle.Empty;
-                    if (_settingPanel != null)
-                        slot++;
-                }
-            }
             return new Rectangle(Width - (CHROME_SIZE + 2) * (slot + 1), 2, CHROME_SIZE, CHROME_SIZE);
         }
 

@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.IO;
 using System.Xml;
+using DalvaRia.Sidebar.Utils;
 
 namespace DalvaRia.Sidebar.Gadget_Manager
 {
@@ -50,11 +51,7 @@ namespace DalvaRia.Sidebar.Gadget_Manager
 
                 string thumbnail = Path.Combine(Path.GetDirectoryName(path), Read(root, "thumbnail"));
                 if (File.Exists(thumbnail))
-                {
-                    using (MemoryStream stream = new MemoryStream(File.ReadAllBytes(thumbnail)))
-                    using (Image image = Image.FromStream(stream))
-                        config.Thumbnail = new Bitmap(image);
-                }
+                    config.Thumbnail = Picture.FromFile(thumbnail);
                 return config;
             }
             catch

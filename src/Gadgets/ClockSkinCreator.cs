@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
-using System.IO;
 using System.Windows.Forms;
+using DalvaRia.Sidebar.Utils;
 
 namespace DalvaRia.Sidebar.Gadgets
 {
@@ -96,9 +96,7 @@ namespace DalvaRia.Sidebar.Gadgets
                         return;
                     try
                     {
-                        using (MemoryStream stream = new MemoryStream(File.ReadAllBytes(dialog.FileName)))
-                        using (Image image = Image.FromStream(stream))
-                            set(new Bitmap(image));
+                        set(Picture.FromFile(dialog.FileName));
                     }
                     catch (ArgumentException)
                     {

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO;
 using System.Windows.Forms;
 using DalvaRia.Sidebar.Gadgets.SliderGadget;
+using DalvaRia.Sidebar.Utils;
 
 namespace DalvaRia.Sidebar.Gadgets
 {
@@ -47,9 +47,7 @@ namespace DalvaRia.Sidebar.Gadgets
                 _index = (_index + 1) % _paths.Count;
                 try
                 {
-                    using (MemoryStream stream = new MemoryStream(File.ReadAllBytes(_paths[_index])))
-                    using (Image image = Image.FromStream(stream))
-                        _image = new Bitmap(image);
+                    _image = Picture.FromFile(_paths[_index]);
                     break;
                 }
                 catch (Exception ex)
