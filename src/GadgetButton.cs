@@ -117,9 +117,11 @@ namespace DalvaRia.Sidebar
         void GadgetButton_MouseDoubleClick(object sender, MouseEventArgs e)
         {
             // A double-click first selects the tile and raises Click, then raises DoubleClick with
-            // null args, so listeners must not read the EventArgs.
+            // null args, so listeners must not read the EventArgs. The tile's own double-click has
+            // already raised DoubleClick.
             GadgetButton_MouseClick(null, null);
-            this.OnDoubleClick(null);
+            if (sender != this)
+                this.OnDoubleClick(null);
         }
 
         void gadgetMenuStrip_Opening(object sender, CancelEventArgs e)

@@ -1,6 +1,8 @@
+using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using DalvaRia.Sidebar.Gadgets;
 using Xunit;
@@ -9,16 +11,49 @@ namespace DalvaRia.Sidebar.Tests
 {
     public class CalendarTests
     {
-        [Fact]
-        public void AnImportedBackgroundIsStretchedIntoTheViewAndAMissingOneFallsBackToBuiltIn()
+        private static string RedPicture(string path)
         {
-            string picture = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".png");
             using (Bitmap bitmap = new Bitmap(40, 30))
+            using (FileStream file = File.Create(path))
             {
                 using (Graphics g = Graphics.FromImage(bitmap))
                     g.Clear(Color.Red);
-                bitmap.Save(picture, ImageFormat.Png);
+                bitmap.Save(file, ImageFormat.Png);
             }
+            return path;
+        }
+
+        private static RadioButton Radio(Form dialog, string text)
+        {
+            return PackageTests.AllControls(dialog).OfType<RadioButton>().Single(r => r.Text == text);
+        }
+
+        [Fact]
+        public void TheSettingsShowTheStoredBackgroundAndFirstDayAtEveryOpening()
+        {
+            // An imported copy, as the settings' import names it, beside a file that is no picture.
+            string folder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\DalvaRia\SideBar\BuildIn\Calendar\";
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(folder + "0.png", "not a picture");
+            string imported = RedPicture(folder + "1.png");
+
+            using (Calendar calendar = new Calendar())
+            {
+                calendar.Settings.WriteString("Background", imported);
+                calendar.Settings.WriteBool("MondayFirst", false);
+                PackageTests.Answering("Cancel", calendar.ShowSettings, dialog => Radio(dialog, "Monday").Checked = true);
+                bool sunday = false;
+                PackageTests.Answering("OK", calendar.ShowSettings, dialog => sunday = Radio(dialog, "Sunday").Checked);
+
+                Assert.True(sunday);
+                Assert.Equal(imported, calendar.Settings.ReadString("Background", null));
+            }
+        }
+
+        [Fact]
+        public void AnImportedBackgroundIsStretchedIntoTheViewAndAMissingOneFallsBackToBuiltIn()
+        {
+            string picture = RedPicture(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".png"));
 
             using (Calendar calendar = new Calendar())
             {

@@ -58,9 +58,10 @@ namespace DalvaRia.Sidebar.Tests
         }
 
         /// <summary>
-        /// Runs the action, pressing the button of that text in each dialog it opens.
+        /// Runs the action, pressing the button of that text in each dialog it opens, after first
+        /// (when given) has had the dialog.
         /// </summary>
-        private static void Answering(string button, Action action)
+        internal static void Answering(string button, Action action, Action<Form> first = null)
         {
             using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 })
             {
@@ -69,6 +70,8 @@ namespace DalvaRia.Sidebar.Tests
                     foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
                         foreach (Button found in AllControls(form).OfType<Button>().Where(b => b.Text == button && b.Visible))
                         {
+                            if (first != null)
+                                first(form);
                             found.PerformClick();
                             return;
                         }
@@ -78,7 +81,7 @@ namespace DalvaRia.Sidebar.Tests
             }
         }
 
-        private static Control[] AllControls(Control parent)
+        internal static Control[] AllControls(Control parent)
         {
             return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(AllControls(c))).ToArray();
         }

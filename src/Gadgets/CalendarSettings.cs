@@ -63,6 +63,7 @@ namespace DalvaRia.Sidebar.Gadgets
 			this._loadedPaths = new List<String>();
 
 			this.rbMonday.Checked = this.Settings.ReadBool("MondayFirst", true);
+			this.rbSunday.Checked = !this.rbMonday.Checked;
 
 			String folder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\DalvaRia\SideBar\BuildIn\Calendar\";
 			// "Background" holds either a built-in index as digits or the full path of an imported
@@ -84,13 +85,14 @@ namespace DalvaRia.Sidebar.Gadgets
 				for(Int32 i = 0; i < files.Length; i++)
 				{
 					Image image;
-					if(this.ImageFromFile(files[i], out image))
+					String path = folder + Path.GetFileName(files[i]);
+					if(this.ImageFromFile(path, out image))
 					{
 						this._backgrounds.Add(image);
-						this._loadedPaths.Add(files[i]);
+						this._loadedPaths.Add(path);
 
-						if(native == -1 && files[i] == bg)
-							this._bgIndex = NATIVE_COUNT + i;
+						if(native == -1 && path == bg)
+							this._bgIndex = this._backgrounds.Count - 1;
 					}
 				}
 			}
