@@ -2,7 +2,7 @@
  * Stand-in for Windows' MCI (winmm.dll mciSendStringA), built as libwinmm.so (Mono loads it for
  * "winmm.dll"). This machine has no sound device: nothing is heard, but the commands the Media
  * Player sends behave as MCI's mpegvideo device does. "open" works out the file's length from its
- * MPEG audio frames, the position runs with the clock while playing, holds while paused, moves
+ * MPEG audio frames or its WAV header and refuses any other file, the position runs with the clock while playing, holds while paused, moves
  * on seek, and reports "stopped" at the end; the volume given is kept. Each command is recorded
  * in $SIDEBAR_STUB_LOG. Commands: open "file" type mpegvideo alias A, play A [from N],
  * pause A, resume A, stop A, seek A to start|end|N, close A, setaudio A volume to N,
@@ -16,6 +16,7 @@
 #define MCIERR_INVALID_DEVICE_NAME 263
 #define MCIERR_FILE_NOT_FOUND 275
 #define MCIERR_UNRECOGNIZED_COMMAND 261
+#define MCIERR_INVALID_FILE 296
 
 struct device {
     char alias[128];
@@ -48,8 +49,9 @@ static double current_position(struct device *d)
     return d->position;
 }
 
-/* The length in ms of the MPEG audio frames in the file, or -1 when it cannot be read. */
-static double mpeg_length(const char *path)
+/* The length in ms of the file's WAV data or MPEG audio frames, -1 when it cannot be read, -2 when
+ * it holds neither. */
+static double media_length(const char *path)
 {
     static const int bitrates[2][3][16] = {
         { { 0, 32, 64, 96, 128, 160, 192, 224, 256, 288, 320, 352, 384, 416, 448, 0 },
@@ -61,7 +63,7 @@ static double mpeg_length(const char *path)
     static const int rates[3][3] = { { 44100, 48000, 32000 }, { 22050, 24000, 16000 }, { 11025, 12000, 8000 } };
     FILE *file = fopen(path, "rb");
     unsigned char *data;
-    long size, i = 0;
+    long size, i = 0, frames = 0;
     double length = 0;
 
     if (!file)
@@ -73,6 +75,21 @@ static double mpeg_length(const char *path)
     if (fread(data, 1, size, file) != (size_t)size)
         size = 0;
     fclose(file);
+
+    /* A WAV file: the data chunk's size over the byte rate its fmt chunk gives. */
+    if (size >= 12 && !memcmp(data, "RIFF", 4) && !memcmp(data + 8, "WAVE", 4)) {
+        long rate = 0, at = 12;
+        while (at + 8 <= size) {
+            long chunk = data[at + 4] | data[at + 5] << 8 | data[at + 6] << 16 | (long)data[at + 7] << 24;
+            if (!memcmp(data + at, "fmt ", 4) && at + 20 <= size)
+                rate = data[at + 16] | data[at + 17] << 8 | data[at + 18] << 16 | (long)data[at + 19] << 24;
+            else if (!memcmp(data + at, "data", 4) && rate > 0)
+                length = chunk * 1000.0 / rate;
+            at += 8 + chunk + (chunk & 1);
+        }
+        free(data);
+        return rate > 0 ? length : -2;
+    }
 
     /* An ID3v2 tag at the start is passed over. */
     if (size > 10 && !memcmp(data, "ID3", 3))
@@ -96,11 +113,18 @@ static double mpeg_length(const char *path)
         rate = rates[mpeg1 ? 0 : (version == 2 ? 1 : 2)][rate_index];
         samples = layer == 3 ? 384 : (layer == 2 || mpeg1 ? 1152 : 576);
         frame = layer == 3 ? (12L * bitrate / rate + padding) * 4 : (long)samples / 8 * bitrate / rate + padding;
+        /* A frame counts only where another frame or the file's end follows it, so that stray
+         * sync bits in other data are passed over. */
+        if (i + frame + 1 < size && (data[i + frame] != 0xFF || (data[i + frame + 1] & 0xE0) != 0xE0)) {
+            i++;
+            continue;
+        }
         length += samples * 1000.0 / rate;
         i += frame;
+        frames++;
     }
     free(data);
-    return length;
+    return frames > 0 ? length : -2;
 }
 
 static struct device *find(const char *alias)
@@ -141,8 +165,8 @@ int mciSendStringA(const char *command, char *buffer, unsigned int size, void *c
             return MCIERR_UNRECOGNIZED_COMMAND;
         memcpy(path, command + 6, end - command - 6);
         path[end - command - 6] = 0;
-        if ((length = mpeg_length(path)) < 0)
-            return MCIERR_FILE_NOT_FOUND;
+        if ((length = media_length(path)) < 0)
+            return length == -1 ? MCIERR_FILE_NOT_FOUND : MCIERR_INVALID_FILE;
         for (int i = 0; i < 8; i++) {
             if (!devices[i].alias[0]) {
                 memset(&devices[i], 0, sizeof devices[i]);

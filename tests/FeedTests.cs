@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using DalvaRia.Sidebar.Gadgets;
@@ -100,6 +101,19 @@ namespace DalvaRia.Sidebar.Tests
                 for (int i = 0; i < 3; i++)
                     Input.Press(rss, 12, 155);
                 Assert.Equal("http://news.example/story/1", SearchTests.Opened(() => Input.Press(rss, 50, 30)));
+            }
+        }
+
+        [Fact]
+        public void EachIntervalTypedInTheSlideShowSettingsIsTaken()
+        {
+            using (Slider slider = new Slider())
+            {
+                foreach (string typed in new[] { "2", "4", "3" })
+                {
+                    PackageTests.Answering("OK", slider.ShowSettings, dialog => PackageTests.AllControls(dialog).OfType<NumericUpDown>().Single().Text = typed);
+                    Assert.Equal(int.Parse(typed), slider.Settings.ReadInt(SliderSettings.INTERVAL_KEY, 0));
+                }
             }
         }
 

@@ -110,6 +110,17 @@ namespace DalvaRia.Sidebar.Tests
             Assert.True(list.FirstVisibleRow > 0);
             Input.Press(gadget, 30, 10 + 1 + 5);
             Assert.Equal(list.FirstVisibleRow, list.SelectedIndex);
+
+            // The selection follows the rows without a change being raised.
+            int selected = list.SelectedIndex, raised = changes;
+            list.Items.RemoveAt(0);
+            Assert.Equal(selected - 1, list.SelectedIndex);
+            list.Items.RemoveAt(list.SelectedIndex);
+            Assert.Equal(-1, list.SelectedIndex);
+            list.SelectedIndex = 2;
+            list.Items.Clear();
+            Assert.Equal(-1, list.SelectedIndex);
+            Assert.Equal(raised + 1, changes);
         }
 
         private sealed class CountingPanel : SettingPanel

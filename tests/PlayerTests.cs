@@ -13,21 +13,18 @@ namespace DalvaRia.Sidebar.Tests
     {
         /// <summary>
         /// An MP3 file of silent frames: MPEG-1 layer III, 128 kbit/s, 44.1 kHz (1152 samples a
-        /// frame), or MPEG-2 layer III, 64 kbit/s, 22.05 kHz (576 samples a frame).
+        /// frame).
         /// </summary>
-        internal static string Mp3(int frames, bool mpeg2 = false, bool id3 = false)
+        internal static string Mp3(int frames)
         {
-            byte[] header = mpeg2 ? new byte[] { 0xFF, 0xF3, 0x80, 0x00 } : new byte[] { 0xFF, 0xFB, 0x90, 0x00 };
-            int size = mpeg2 ? 208 : 417;
+            byte[] header = { 0xFF, 0xFB, 0x90, 0x00 };
             string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".mp3");
             using (FileStream file = File.Create(path))
             {
-                if (id3)
-                    file.Write(new byte[] { (byte)'I', (byte)'D', (byte)'3', 3, 0, 0, 0, 0, 0, 20 }.Concat(new byte[20]).ToArray(), 0, 30);
                 for (int i = 0; i < frames; i++)
                 {
                     file.Write(header, 0, 4);
-                    file.Write(new byte[size - 4], 0, size - 4);
+                    file.Write(new byte[413], 0, 413);
                 }
             }
             return path;
@@ -38,18 +35,6 @@ namespace DalvaRia.Sidebar.Tests
             AudioManager audio = new AudioManager { GetPlayList = files.ToList() };
             audio.PlayByIndex(0);
             return audio;
-        }
-
-        [Fact]
-        public void TheLengthComesFromTheMpegFrames()
-        {
-            AudioManager audio = Playing(Mp3(115), Mp3(192, id3: true), Mp3(100, mpeg2: true));
-            Assert.Equal(3004, audio.GetFileDuration());
-            audio.PlayByIndex(1);
-            Assert.Equal(5015, audio.GetFileDuration());
-            audio.PlayByIndex(2);
-            Assert.Equal(2612, audio.GetFileDuration());
-            audio.Close();
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using DalvaRia.Sidebar.Gadgets;
@@ -49,7 +50,15 @@ namespace DalvaRia.Sidebar.Tests
         public void DrivesGetARowEachAndTheCpuBarFollowsTheLoad()
         {
             using (HDD hdd = new HDD())
+            {
                 Assert.Equal(40 * Math.Max(1, DriveInfo.GetDrives().Length), hdd.Height);
+
+                // The root drive's bar is as full as df's Use%: used / (used + available).
+                System.Diagnostics.Process df = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("df", "-k --output=used,avail /") { UseShellExecute = false, RedirectStandardOutput = true });
+                double[] sizes = df.StandardOutput.ReadToEnd().Split('\n')[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(double.Parse).ToArray();
+                int row = Array.FindIndex(DriveInfo.GetDrives(), d => d.Name == "/");
+                Assert.InRange(Filled(hdd, row * 40 + 20), 118 * sizes[0] / (sizes[0] + sizes[1]) - 2, 118 * sizes[0] / (sizes[0] + sizes[1]) + 2);
+            }
 
             using (CPU cpu = new CPU())
             {
@@ -65,15 +74,8 @@ namespace DalvaRia.Sidebar.Tests
                 }
                 busy = false;
 
-                using (Bitmap shown = new Bitmap(cpu.Width, cpu.Height))
-                {
-                    cpu.DrawToBitmap(shown, new Rectangle(Point.Empty, cpu.Size));
-                    int filled = 0;
-                    for (int x = 6; x < 124; x++)
-                        if (shown.GetPixel(x, 26).ToArgb() != Color.DimGray.ToArgb())
-                            filled++;
-                    Assert.True(filled > 59, filled + " of 118 pixels filled");
-                }
+                int filled = Filled(cpu, 26);
+                Assert.True(filled > 59, filled + " of 118 pixels filled");
             }
         }
 
@@ -95,6 +97,22 @@ namespace DalvaRia.Sidebar.Tests
                 for (int i = 0; i < 50 && !File.Exists(ran); i++)
                     Thread.Sleep(100);
                 Assert.True(File.Exists(ran));
+            }
+        }
+
+        /// <summary>
+        /// How many of the 118 pixels of the bar at that height are filled.
+        /// </summary>
+        private static int Filled(Gadget gadget, int y)
+        {
+            using (Bitmap shown = new Bitmap(gadget.Width, gadget.Height))
+            {
+                gadget.DrawToBitmap(shown, new Rectangle(Point.Empty, gadget.Size));
+                int filled = 0;
+                for (int x = 6; x < 124; x++)
+                    if (shown.GetPixel(x, y).ToArgb() != Color.DimGray.ToArgb())
+                        filled++;
+                return filled;
             }
         }
 

@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -22,7 +22,7 @@ namespace DalvaRia.Sidebar.Controls
         public GListBox()
         {
             CanMove = false;
-            Items = new List<string>();
+            Items = new ItemList(this);
             BackgroundColor = Color.White;
             TextColor = Color.Black;
             BorderColor = Color.Gray;
@@ -46,7 +46,37 @@ namespace DalvaRia.Sidebar.Controls
             MouseLeave += (sender, e) => _scrollBar.RaiseMouseLeave(ToScrollBar(e));
         }
 
-        public List<string> Items { get; private set; }
+        /// <summary>
+        /// The rows. The selection follows them: clearing them or removing the selected row leaves
+        /// none selected, removing a row before it keeps the same row selected. SelectedIndexChanged
+        /// is not raised for that.
+        /// </summary>
+        public Collection<string> Items { get; private set; }
+
+        private class ItemList : Collection<string>
+        {
+            private readonly GListBox _owner;
+
+            public ItemList(GListBox owner)
+            {
+                _owner = owner;
+            }
+
+            protected override void ClearItems()
+            {
+                base.ClearItems();
+                _owner._selectedIndex = -1;
+            }
+
+            protected override void RemoveItem(int index)
+            {
+                base.RemoveItem(index);
+                if (index == _owner._selectedIndex)
+                    _owner._selectedIndex = -1;
+                else if (index < _owner._selectedIndex)
+                    _owner._selectedIndex--;
+            }
+        }
 
         public Color BackgroundColor { get; set; }
 

@@ -82,7 +82,9 @@ namespace DalvaRia.Sidebar.Gadgets
                 int y = i * ROW_HEIGHT;
                 long total = drive.TotalSize;
                 long free = drive.AvailableFreeSpace;
-                float used = total > 0 ? (float)(total - free) / total : 0f;
+                // As df counts it: space reserved for the system is neither used nor free.
+                long taken = total - drive.TotalFreeSpace;
+                float used = taken + free > 0 ? (float)taken / (taken + free) : 0f;
 
                 gfx.DrawString(drive.Name + "  " + (int)Math.Round(used * 100) + "% used", fnt, Brushes.White, 6, y + 3);
                 gfx.FillRectangle(Brushes.DimGray, 6, y + 17, 118, 6);

@@ -23,7 +23,7 @@ namespace DalvaRia.Sidebar.Gadgets
             Label label1 = new Label { Text = "Search with:", Location = new Point(12, 12), AutoSize = true };
             lbEngines = new ListBox { Location = new Point(12, 32), Size = new Size(268, 95) };
             Button btnRemove = new Button { Text = "Remove", Location = new Point(205, 132) };
-            Label label2 = new Label { Text = "New engine: name, and address with {0} for the words", Location = new Point(12, 170), AutoSize = true };
+            Label label2 = new Label { Text = "New engine: name, and address with {0} for the words", Location = new Point(12, 158), Size = new Size(268, 30) };
             txtName = new TextBox { Location = new Point(12, 190), Size = new Size(268, 20) };
             txtAddress = new TextBox { Location = new Point(12, 216), Size = new Size(268, 20), Text = "https://" };
             Button btnAdd = new Button { Text = "Add", Location = new Point(205, 242) };

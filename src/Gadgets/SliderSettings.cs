@@ -46,7 +46,9 @@ namespace DalvaRia.Sidebar.Gadgets
         public override void Save()
         {
             Settings.WriteString(FOLDER_KEY, txtFolder.Text.Trim());
-            Settings.WriteInt(INTERVAL_KEY, (int)nudInterval.Value);
+            // The typed text, since Mono's NumericUpDown can leave Value behind an edit.
+            int typed;
+            Settings.WriteInt(INTERVAL_KEY, int.TryParse(nudInterval.Text, out typed) ? Math.Max(1, Math.Min(3600, typed)) : (int)nudInterval.Value);
             Settings.Save();
         }
 
