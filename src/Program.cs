@@ -23,11 +23,12 @@ namespace DalvaRia.Sidebar
             if (args.Length > 0 && File.Exists(args[0]))
                 GadgetManager.ImportGadgetFromFilename(args[0], false);
 
+            // The check starts once the main window exists, so its message is shown on this thread.
             UpdateChecker updateChecker = new UpdateChecker();
+            MainForm mainForm = new MainForm(updateChecker);
             updateChecker.CheckForUpdates(UpdateChecker.DisplayMode.MessageBalloon);
 
             // Saved as the main window closes, before the message loop ends and closes the gadgets.
-            MainForm mainForm = new MainForm(updateChecker);
             mainForm.FormClosed += delegate
             {
                 GadgetManager.Exit();

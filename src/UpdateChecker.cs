@@ -47,6 +47,7 @@ namespace DalvaRia.Sidebar
         private DisplayMode _displayMode;
         private NotifyIcon _icon;
         private bool _isBussy = false;
+        private SynchronizationContext _uiContext;
 
         #region CheckForUpdates
 
@@ -85,6 +86,7 @@ namespace DalvaRia.Sidebar
             {
                 _isBussy = true;
                 _displayMode = mode;
+                _uiContext = SynchronizationContext.Current ?? new SynchronizationContext();
 
                 _versionCheckThread = new Thread(new ThreadStart(CheckForUpdatesProcess));
                 _versionCheckThread.Start();
@@ -110,8 +112,9 @@ namespace DalvaRia.Sidebar
         }
 
         /// <summary>
-        /// Runs on the worker thread, and ShowMessage is raised on that same thread. The XML is
-        /// loaded only after the HEAD request succeeds.
+        /// Runs on the worker thread, and ShowMessage is raised on the thread that started the
+        /// check (the UI thread), which waits for it. The XML is loaded only after the HEAD request
+        /// succeeds.
         /// </summary>
         private void CheckForUpdatesProcess()
         {
@@ -122,7 +125,7 @@ namespace DalvaRia.Sidebar
             if ((!resultOk || _displayMode == UpdateChecker.DisplayMode.MessageBox) && _icon != null) _icon.Visible = false;
 
             // Invoke event
-            ShowMessage(resultOk, _displayMode);
+            _uiContext.Send(delegate { ShowMessage(resultOk, _displayMode); }, null);
 
             // Cleared only after the handler returns, so no new check can start while the message
             // box is open.

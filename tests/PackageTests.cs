@@ -184,14 +184,26 @@ namespace DalvaRia.Sidebar.Tests
             File.WriteAllText(Path.Combine(_server.Folder, "Products/update/update.xml"),
                 "<xml><update><tool id=\"sidebar\"><version>" + version + "</version></tool></update></xml>");
 
+            // As Program.Main does it: the main window first, then the check.
             UpdateChecker checker = new UpdateChecker();
-            checker.CheckForUpdates(UpdateChecker.DisplayMode.MessageBalloon);
-            FieldInfo busy = typeof(UpdateChecker).GetField("_isBussy", BindingFlags.Instance | BindingFlags.NonPublic);
-            for (int i = 0; i < 100 && (bool)busy.GetValue(checker); i++)
-                Thread.Sleep(50);
-            bool shown = ((NotifyIcon)typeof(UpdateChecker).GetField("_icon", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(checker)).Visible;
-            checker.CloseResources();
-            return shown;
+            using (new MainForm(checker))
+            {
+                checker.CheckForUpdates(UpdateChecker.DisplayMode.MessageBalloon);
+                FieldInfo busy = typeof(UpdateChecker).GetField("_isBussy", BindingFlags.Instance | BindingFlags.NonPublic);
+                // The result is shown on this thread, so the check waits until this thread takes
+                // its messages.
+                Thread.Sleep(1000);
+                Assert.True((bool)busy.GetValue(checker));
+                for (int i = 0; i < 100 && (bool)busy.GetValue(checker); i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(50);
+                }
+                Assert.False((bool)busy.GetValue(checker));
+                bool shown = ((NotifyIcon)typeof(UpdateChecker).GetField("_icon", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(checker)).Visible;
+                checker.CloseResources();
+                return shown;
+            }
         }
 
         [Fact]
