@@ -322,7 +322,7 @@ namespace DalvaRia.Sidebar
                 pressed.RaiseMouseUp(ToControl(pressed, e));
                 // The second click of a double-click raises OnDoubleClick instead.
                 if (e.Button == MouseButtons.Left && _pressedClicks < 2 && GetControlAt(e.Location) == pressed)
-                    pressed.RaiseLeftClick(new Point(e.X - pressed.Location.X, e.Y - pressed.Location.Y));
+                    pressed.RaiseLeftClick(ToControl(pressed, e).Location);
                 return;
             }
 
@@ -349,7 +349,7 @@ namespace DalvaRia.Sidebar
             base.OnMouseDoubleClick(e);
             GControl control = GetControlAt(e.Location);
             if (control != null && e.Button == MouseButtons.Left)
-                control.RaiseDoubleClick(new Point(e.X - control.Location.X, e.Y - control.Location.Y));
+                control.RaiseDoubleClick(ToControl(control, e).Location);
         }
 
         protected override void OnMouseLeave(EventArgs e)

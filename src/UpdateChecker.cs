@@ -112,8 +112,8 @@ namespace DalvaRia.Sidebar
         }
 
         /// <summary>
-        /// Runs on the worker thread, and ShowMessage is raised on the thread that started the
-        /// check (the UI thread), which waits for it. The XML is loaded only after the HEAD request
+        /// Runs on the worker thread and waits while ShowMessage is raised on the thread that
+        /// started the check (the UI thread). The XML is loaded only after the HEAD request
         /// succeeds.
         /// </summary>
         private void CheckForUpdatesProcess()

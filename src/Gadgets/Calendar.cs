@@ -261,7 +261,7 @@ namespace DalvaRia.Sidebar.Gadgets
 
             try
             {
-                var img = new Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(path)));
+                var img = Utils.Picture.FromFile(path);
                 // Custom images are stretched to 131x141 whatever their aspect ratio.
                 var newimg = new Bitmap(131, 141);
 

@@ -207,7 +207,7 @@ namespace DalvaRia.Sidebar.Gadgets
 
 			try
 			{
-				Bitmap source = new Bitmap(new MemoryStream(File.ReadAllBytes(path)));
+				Bitmap source = Utils.Picture.FromFile(path);
 				Bitmap image2 = new Bitmap(131, 141);
 				using(Graphics g = Graphics.FromImage(image2))
 				{
