@@ -58,6 +58,25 @@ namespace DalvaRia.Sidebar.Tests
         }
 
         [Fact]
+        public void ANewGadgetTakesTheFirstSpotThatNoGadgetOnTheDesktopStandsOn()
+        {
+            CloseAll();
+            ManagerGadgetObject uptime = Installed("__uptime");
+            for (int i = 0; i < 3; i++)
+                GadgetManager.AddGadgetToActive(uptime);
+            Point[] spots = GadgetManager.ActiveGadgets.Select(a => a.Gadget.Location).ToArray();
+            Assert.Equal(3, spots.Distinct().Count());
+
+            GadgetManager.ActiveGadgets[0].Gadget.Close();
+            GadgetManager.AddGadgetToActive(uptime);
+            GadgetManager.AddGadgetToActive(uptime);
+            Point[] now = GadgetManager.ActiveGadgets.Select(a => a.Gadget.Location).ToArray();
+            Assert.Equal(4, now.Distinct().Count());
+            Assert.Equal(spots[0], now[2]);
+            CloseAll();
+        }
+
+        [Fact]
         public void ClickingATileChecksItAloneAndADoubleClickPlacesItsGadget()
         {
             CloseAll();

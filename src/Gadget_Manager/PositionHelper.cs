@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace DalvaRia.Sidebar.Gadget_Manager
@@ -7,14 +8,19 @@ namespace DalvaRia.Sidebar.Gadget_Manager
     {
         /// <summary>
         /// A start point for a new gadget near the right edge of the primary screen's working
-        /// area, one step lower for each gadget already on the desktop so a new one does not cover
-        /// them.
+        /// area: the first of ten spots, each one step lower, on which no gadget on the desktop
+        /// stands, so a new one does not cover them. When all ten are taken, one of them is reused.
         /// </summary>
         internal static Point GetStartPosition()
         {
             Rectangle area = Screen.PrimaryScreen.WorkingArea;
-            int step = (GadgetManager.ActiveGadgets.Count % 10) * 30;
-            return new Point(area.Right - 250 - step, area.Top + 20 + step);
+            Point[] spots = Enumerable.Range(0, 10).Select(i => new Point(area.Right - 250 - i * 30, area.Top + 20 + i * 30)).ToArray();
+            foreach (Point spot in spots)
+            {
+                if (!GadgetManager.ActiveGadgets.Any(x => (x.Gadget?.Location ?? x.Location) == spot))
+                    return spot;
+            }
+            return spots[GadgetManager.ActiveGadgets.Count % 10];
         }
     }
 }
