@@ -132,9 +132,8 @@ namespace DalvaRia.Sidebar
             gadgetInfoToolStripMenuItem1.Text = LanguageManager.GetValue("Main_GadgetInfo");
             removeGadgetToolStripMenuItem1.Text = LanguageManager.GetValue("Main_RemoveGadget");
 
-            // Opening the menu by right-click also selects the tile and raises Click.
+            // Opening the menu by right-click also selects the tile and raises Click once.
             GadgetButton_MouseClick(null, null);
-            this.OnClick(null);
         }
 
         void GadgetButton_MouseDown(object sender, MouseEventArgs e)

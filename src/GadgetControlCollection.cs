@@ -30,7 +30,7 @@ namespace DalvaRia.Sidebar
         {
             //make sure the passed parameter is valid
             if (parent == null)
-                throw new ArgumentNullException("The parent gadget can not be null");
+                throw new ArgumentNullException("parent", "The parent gadget can not be null");
 
             _items = new List<GControl>();
             _parent = parent;
@@ -120,9 +120,6 @@ namespace DalvaRia.Sidebar
 
                 //remove the control
                 _items.RemoveAt(curIndex);
-                //subtract the new index by one if it's larger than the current index, 
-                //because the control has been removed and the count in total has been changed
-                if (newIndex > curIndex) newIndex--;
 
                 //insert the control at the requested location
                 _items.Insert(newIndex, control);
@@ -134,7 +131,8 @@ namespace DalvaRia.Sidebar
         /// <param name="control">The control to insert.</param>
         public void Insert(int index, GControl control)
         {
-            //insert the control
+            //insert the control, with the parent gadget as its parent as Add sets it
+            control.Parent = this._parent;
             control.RequestRefresh += new EventHandler(_parent.item_RequestRefresh);
             // Duplicates are not checked here or in Add. Inserting a control already present lists
             // it twice and hooks the refresh handler twice.
@@ -159,8 +157,8 @@ namespace DalvaRia.Sidebar
             //only do the requested operation if the control actually exists in this collection
             if (_items.Contains(control))
             {
-                // Moving to index 0 never triggers the decrement in SetIndex. A control at index 3
-                // in a list of 5 is removed, then inserted at 0, and the others shift up by one.
+                // A control at index 3 in a list of 5 is removed, then inserted at 0, and the
+                // others before it shift up by one.
                 SetIndex(control, 0);
             }
         }

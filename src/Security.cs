@@ -64,7 +64,9 @@ namespace DalvaRia.Sidebar
         }
         static internal bool Decrypt(string key, ref string text)
         {
-            text = DecryptString(text, key + "ENCRYPTION-KEY-PLACEHOLDER");
+            // Text that is damaged or was encrypted with another key gives false.
+            try { text = DecryptString(text, key + "ENCRYPTION-KEY-PLACEHOLDER"); }
+            catch (Exception) { text = ""; }
             if (text == "") return false;
             else return true;
         }

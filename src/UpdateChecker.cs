@@ -103,10 +103,12 @@ namespace DalvaRia.Sidebar
             {
                 _versionCheckThread.Abort();
                 _versionCheckThread = null;
+                _isBussy = false;
             }
             if (_icon != null)
             {
                 _icon.Visible = false;
+                _icon.Dispose();
                 _icon = null;
             }
         }

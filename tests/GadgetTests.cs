@@ -89,6 +89,45 @@ namespace DalvaRia.Sidebar.Tests
         }
 
         [Fact]
+        public void AControlBroughtToFrontTakesTheClickAndAnInsertedOneBelongsToTheGadget()
+        {
+            Gadget gadget = Input.NewGadget();
+            GButton first = new GButton { Location = new Point(10, 10), Size = new Size(30, 30) };
+            GButton second = new GButton { Location = new Point(10, 10), Size = new Size(30, 30) };
+            GButton inserted = new GButton();
+            gadget.Controls.AddRange(new[] { first, second });
+            gadget.Controls.Insert(0, inserted);
+            Assert.Same(gadget, inserted.Parent);
+
+            int clicks = 0;
+            first.OnLeftClick += (sender, location) => clicks++;
+            gadget.Controls.BringToFront(first);
+            Input.Press(gadget, 20, 20);
+            Assert.Equal(1, clicks);
+            gadget.Controls.SetIndex(first, 1);
+            Assert.Same(first, gadget.Controls[1]);
+        }
+
+        [Fact]
+        public void AScrollBarAtItsMinimumDrawsItsSliderAtTheStartOfTheTrack()
+        {
+            Gadget gadget = Input.NewGadget();
+            GScrollBar vertical = new GScrollBar(10, 110, 10) { Location = new Point(120, 10), Size = new Size(15, 90) };
+            GScrollBar horizontal = new GScrollBar(10, 110, 10) { Orientation = GScrollBar.Orientations.Horizontal };
+            horizontal.Location = new Point(10, 10);
+            horizontal.Size = new Size(90, 15);
+            gadget.Controls.AddRange(new GControl[] { vertical, horizontal });
+
+            using (Bitmap bitmap = new Bitmap(200, 100))
+            {
+                gadget.DrawToBitmap(bitmap, new Rectangle(0, 0, 200, 100));
+                // The slider (grey 150) starts where the track (grey 70) does, right after the arrow.
+                Assert.Equal(150, bitmap.GetPixel(120 + 2, 10 + 16).R);
+                Assert.Equal(150, bitmap.GetPixel(10 + 16, 10 + 2).R);
+            }
+        }
+
+        [Fact]
         public void ListBoxSelectsTheClickedRowAndScrollsWhenRowsOverflow()
         {
             Gadget gadget = Input.NewGadget();

@@ -30,6 +30,10 @@ namespace DalvaRia.Sidebar.Tests
 
             Assert.DoesNotContain("secret-background", File.ReadAllText(path));
             Assert.True(new SettingsManager(path, "key-2").ReadBool("MondayFirst", true));
+            string text = File.ReadAllText(path);
+            Assert.False(Security.Decrypt("key-2", ref text));
+            text = "damaged";
+            Assert.False(Security.Decrypt("key-1", ref text));
         }
     }
 }

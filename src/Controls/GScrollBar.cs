@@ -650,9 +650,9 @@ namespace DalvaRia.Sidebar.Controls
 		}
 
 		/// <summary>
-		/// Position along the track follows _value / (Maximum - Minimum). Example: Height 90,
-		/// slider 16, value 50 of 0..100 gives 15 + (44 * 0.5) = 37. Expects Maximum greater than
-		/// Minimum.
+		/// Position along the track follows (_value - Minimum) / (Maximum - Minimum), as the drag
+		/// maps it. Example: Height 90, slider 16, value 50 of 0..100 gives 15 + (44 * 0.5) = 37.
+		/// Expects Maximum greater than Minimum.
 		/// </summary>
 		private Rectangle GetBarRect(Orientations orientation)
 		{
@@ -660,7 +660,7 @@ namespace DalvaRia.Sidebar.Controls
 			{
 				int barHeight = GetBarHeight();
 				int scrollSize = this.Size.Height - 30 - barHeight;
-				float pos = (float)_value / (float)(this.Maximum - this.Minimum);
+				float pos = (float)(_value - this.Minimum) / (float)(this.Maximum - this.Minimum);
 				int yH = 15 + (int)(scrollSize * pos);
 
 				return new Rectangle(0, yH, 15, barHeight);
@@ -669,7 +669,7 @@ namespace DalvaRia.Sidebar.Controls
 			{
 				int barWidth = GetBarWidth();
 				int scrollSitdth = this.Size.Width - 30 - barWidth;
-				float pos = (float)_value / (float)(this.Maximum - this.Minimum);
+				float pos = (float)(_value - this.Minimum) / (float)(this.Maximum - this.Minimum);
 				int xH = 15 + (int)(scrollSitdth * pos);
 
 				return new Rectangle(xH, 0, barWidth, 15);
@@ -753,6 +753,9 @@ namespace DalvaRia.Sidebar.Controls
 						value = this.Maximum;
 					else if (value < this.Minimum)
 						value = this.Minimum;
+					// A value clamped back to the stored one is no change.
+					if (value == this._value)
+						return;
 
 					this._value = value;
 					this.Refresh();

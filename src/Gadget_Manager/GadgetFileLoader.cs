@@ -27,9 +27,8 @@ namespace DalvaRia.Sidebar.Gadget_Manager
                         return null;
                     }
                 }
-                foreach (ZipEntry e in zip) e.Extract(gadgetTempFolder, ExtractExistingFileAction.OverwriteSilently);
-
-                zip.Dispose();
+                try { foreach (ZipEntry e in zip) e.Extract(gadgetTempFolder, ExtractExistingFileAction.OverwriteSilently); }
+                finally { zip.Dispose(); }
 
                 GadgetConfigFileFormat file = GadgetConfigFileFormat.FromFile(gadgetTempFolder + "cwgadget.config");
                 if (File.Exists(gadgetTempFolder + "cwgadget.config")) File.Delete(gadgetTempFolder + "cwgadget.config");
@@ -77,6 +76,7 @@ namespace DalvaRia.Sidebar.Gadget_Manager
                     zip.ExtractAll(tempPath, ExtractExistingFileAction.OverwriteSilently);
                 }
                 catch { return; }
+                finally { zip.Dispose(); }
                 
                 string[] files = Directory.GetFiles(tempPath);
                 
