@@ -3,6 +3,8 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using DalvaRia.Sidebar.Gadgets;
 using Xunit;
@@ -47,6 +49,27 @@ namespace DalvaRia.Sidebar.Tests
 
                 Assert.True(sunday);
                 Assert.Equal(imported, calendar.Settings.ReadString("Background", null));
+            }
+        }
+
+        [Fact]
+        public void TheWeekdayHeaderShowsTheDaysInitialsWhateverTheCulturesLongDate()
+        {
+            System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            // The British long date begins with the day of the month.
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-GB");
+            try
+            {
+                using (Calendar calendar = new Calendar())
+                    foreach (object owner in new object[] { calendar, new CalendarSettings() })
+                    {
+                        MethodInfo initial = owner.GetType().GetMethod("GetCharForDay", BindingFlags.Instance | BindingFlags.NonPublic);
+                        Assert.Equal("MTWTFSS", string.Concat(Enumerable.Range(1, 7).Select(day => initial.Invoke(owner, new object[] { day }))));
+                    }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 

@@ -55,6 +55,18 @@ namespace DalvaRia.Sidebar.Tests
         }
 
         [Fact]
+        public void ASavedZoneThatNoSystemZoneMatchesAnyMoreIsShownAndSavedAsTheLocalOne()
+        {
+            using (Clock clock = new Clock())
+            {
+                // Tokyo as older zone data held it.
+                clock.Settings.WriteString("TimeZone", TimeZoneInfo.CreateCustomTimeZone("Asia/Tokyo", TimeSpan.FromHours(9), "JST", "JST").ToSerializedString());
+                PackageTests.Answering("OK", clock.ShowSettings);
+                Assert.Equal(TimeZoneInfo.Local.ToSerializedString(), clock.Settings.ReadString("TimeZone", null));
+            }
+        }
+
+        [Fact]
         public void CustomSkinsFollowTheEightBuiltInOnesAndAreSavedLoadedAndDeleted()
         {
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());

@@ -110,5 +110,25 @@ namespace DalvaRia.Sidebar.Tests
                     sent.Where(l => !l.Contains("setaudio")).Take(5).Select(l => l.Substring("winmm ".Length)));
             }
         }
+
+        [Fact]
+        public void MuteStaysOnWhenAnotherTrackStarts()
+        {
+            string log = Environment.GetEnvironmentVariable("SIDEBAR_STUB_LOG");
+            using (Player player = new Player())
+            {
+                player.Settings.WriteObject("player_items", new List<string> { Mp3(115), Mp3(115) });
+                player.ShowWithoutFadeEffects();
+                // Enlarge, mute, then pick the second track in the list.
+                Input.Press(player, 15, 75);
+                Input.Press(player, 28, 75);
+                File.Delete(log);
+                Input.Press(player, 75, 53);
+
+                string[] volumes = File.ReadAllLines(log).Where(l => l.Contains("setaudio")).ToArray();
+                Assert.NotEmpty(volumes);
+                Assert.All(volumes, l => Assert.EndsWith("volume to 0", l));
+            }
+        }
     }
 }

@@ -62,6 +62,14 @@ namespace DalvaRia.Sidebar.Tests
                 Assert.Equal("Google", kept[0].Name);
                 Assert.NotNull(kept[0].SearchIcon);
             }
+
+            // An empty list kept earlier counts as none.
+            using (Search search = new Search())
+            {
+                search.Settings.WriteObject("search_engines", new List<SearchEngine>());
+                search.ShowWithoutFadeEffects();
+                Assert.Equal("Google", search.Settings.ReadObject<List<SearchEngine>>("search_engines")[0].Name);
+            }
         }
     }
 }

@@ -83,13 +83,13 @@ namespace DalvaRia.Sidebar.Gadgets
 
         private void Callender_Paint(object sender, PaintEventArgs e)
         {
-            Brush textcolor = new SolidBrush(Settings.ReadObject<Color>("TextColor", Color.White));
+            using Brush textcolor = new SolidBrush(Settings.ReadObject<Color>("TextColor", Color.White));
             var selectbackground = Settings.ReadObject<Color>("SelectBackground", Color.White);
-            var selectbackgroundborder = new Pen(Settings.ReadObject<Color>("SelectBackgroundBorder", Color.White));
-            var selecttextcolor = new SolidBrush(Settings.ReadObject<Color>("SelectTextColor", Color.DodgerBlue));
+            using var selectbackgroundborder = new Pen(Settings.ReadObject<Color>("SelectBackgroundBorder", Color.White));
+            using var selecttextcolor = new SolidBrush(Settings.ReadObject<Color>("SelectTextColor", Color.DodgerBlue));
             var gfx = e.Graphics;
-            var fnt = new Font("verdana", 7, FontStyle.Bold);
-            var fnt_shadow = new Font("verdana", 7, FontStyle.Bold);
+            using var fnt = new Font("verdana", 7, FontStyle.Bold);
+            using var fnt_shadow = new Font("verdana", 7, FontStyle.Bold);
             var monday_first = Settings.ReadBool("MondayFirst", true);
             var shadow = Settings.ReadBool("UseTextShadow", true);
 
@@ -124,8 +124,10 @@ namespace DalvaRia.Sidebar.Gadgets
             }
 
             for (int i = 1; i < 7; i++)
-                gfx.DrawLine(new Pen((Brush)new LinearGradientBrush(new Point(i * 16 + 8, 35), new Point(i * 16 + 8, 135),
-                    Color.Transparent, Color.FromArgb(100, 0, 0, 0))), new Point(i * 16 + 8, 35),
+                using (Brush gradient = new LinearGradientBrush(new Point(i * 16 + 8, 35), new Point(i * 16 + 8, 135),
+                    Color.Transparent, Color.FromArgb(100, 0, 0, 0)))
+                using (Pen line = new Pen(gradient))
+                    gfx.DrawLine(line, new Point(i * 16 + 8, 35),
                     new Point(i * 16 + 8, 118));
 
             int row = 0;
@@ -173,9 +175,8 @@ namespace DalvaRia.Sidebar.Gadgets
             {
                 // January 2007 starts on a Monday, so day 1..7 maps to Monday..Sunday
                 var now = new DateTime(2007, 1, day);
-                // This takes the first character of the current culture's long date, which is the
-                // weekday initial only when that pattern begins with the weekday name.
-                return now.ToString("D")[0];
+                // The first character of the weekday's name in the current culture.
+                return now.ToString("dddd")[0];
             }
             catch
             {
@@ -193,7 +194,7 @@ namespace DalvaRia.Sidebar.Gadgets
                 int strokeOffset = Convert.ToInt32(Math.Ceiling(DrawPen.Width));
                 Bounds = Rectangle.Inflate(Bounds, -strokeOffset, -strokeOffset);
 
-                GraphicsPath gfxPath = new GraphicsPath();
+                using GraphicsPath gfxPath = new GraphicsPath();
                 // CornerRadius is used as the width and height of each arc's box, so it acts as a
                 // diameter.
                 gfxPath.AddArc(Bounds.X, Bounds.Y, CornerRadius, CornerRadius, 180, 90);
@@ -201,7 +202,8 @@ namespace DalvaRia.Sidebar.Gadgets
                 gfxPath.AddArc(Bounds.X + Bounds.Width - CornerRadius, Bounds.Y + Bounds.Height - CornerRadius, CornerRadius, CornerRadius, 0, 90);
                 gfxPath.AddArc(Bounds.X, Bounds.Y + Bounds.Height - CornerRadius, CornerRadius, CornerRadius, 90, 90);
                 gfxPath.CloseAllFigures();
-                gfx.FillPath(new SolidBrush(FillColor), gfxPath);
+                using (Brush fill = new SolidBrush(FillColor))
+                    gfx.FillPath(fill, gfxPath);
                 gfx.DrawPath(DrawPen, gfxPath);
             }
             catch (Exception ex)
@@ -261,7 +263,7 @@ namespace DalvaRia.Sidebar.Gadgets
 
             try
             {
-                var img = Utils.Picture.FromFile(path);
+                using var img = Utils.Picture.FromFile(path);
                 // Custom images are stretched to 131x141 whatever their aspect ratio.
                 var newimg = new Bitmap(131, 141);
 

@@ -207,7 +207,7 @@ namespace DalvaRia.Sidebar.Gadgets
 
 			try
 			{
-				Bitmap source = Utils.Picture.FromFile(path);
+				using Bitmap source = Utils.Picture.FromFile(path);
 				Bitmap image2 = new Bitmap(131, 141);
 				using(Graphics g = Graphics.FromImage(image2))
 				{
@@ -585,7 +585,7 @@ namespace DalvaRia.Sidebar.Gadgets
 				Bounds = Rectangle.Inflate(Bounds, -num, -num);
 
 				//-- Создаём траекторию
-				GraphicsPath Path = new GraphicsPath();
+				using GraphicsPath Path = new GraphicsPath();
 
 				//-- Добавляем всё, что нам нужно
 				Path.AddArc(Bounds.X, Bounds.Y, CornerRadius, CornerRadius, 180, 90);
@@ -599,7 +599,8 @@ namespace DalvaRia.Sidebar.Gadgets
 				Path.CloseAllFigures();
 
 				//-- Рисуем заливку
-				gfx.FillPath(new SolidBrush(FillColor), Path);
+				using(Brush fill = new SolidBrush(FillColor))
+					gfx.FillPath(fill, Path);
 
 				//-- Рисуем контур
 				gfx.DrawPath(DrawPen, Path);
@@ -671,14 +672,14 @@ namespace DalvaRia.Sidebar.Gadgets
 		{
 			Int32 _currentMonth = DateTime.Now.Month;
 
-			Brush brush = new SolidBrush(cTextColor.BackColor);
+			using Brush brush = new SolidBrush(cTextColor.BackColor);
 			Color rectFill = cCurrentBackground.BackColor;
-			Pen rectBorder = new Pen(cCurrentBorder.BackColor);
-			Brush highlightBrush = new SolidBrush(cCurrentTextColor.BackColor);
+			using Pen rectBorder = new Pen(cCurrentBorder.BackColor);
+			using Brush highlightBrush = new SolidBrush(cCurrentTextColor.BackColor);
 
 			Graphics g = e.Graphics;
-			Font fnt = new Font("verdana", 7, FontStyle.Bold);
-			Font fntSmaller = new Font("verdana", 7, FontStyle.Bold);
+			using Font fnt = new Font("verdana", 7, FontStyle.Bold);
+			using Font fntSmaller = new Font("verdana", 7, FontStyle.Bold);
 			Boolean firstDay = this.rbMonday.Checked;
 			Boolean showShadow = this.cbShadow.Checked;
 
@@ -713,7 +714,8 @@ namespace DalvaRia.Sidebar.Gadgets
 
 			for(Int32 i = 1; i < 7; i++)
 			{
-				Pen border = new Pen(new LinearGradientBrush(new Point(i * 16 + 8, 35), new Point(i * 16 + 8, 135), Color.Transparent, Color.FromArgb(100, 0, 0, 0)));
+				using Brush gradient = new LinearGradientBrush(new Point(i * 16 + 8, 35), new Point(i * 16 + 8, 135), Color.Transparent, Color.FromArgb(100, 0, 0, 0));
+				using Pen border = new Pen(gradient);
 
 				g.DrawLine(border, new Point(i * 16 + 8, 35), new Point(i * 16 + 8, 118));
 			}
@@ -755,7 +757,7 @@ namespace DalvaRia.Sidebar.Gadgets
 			try
 			{
 				DateTime dt = new DateTime(2007, 1, day);
-				return dt.ToString("D")[0];
+				return dt.ToString("dddd")[0];
 			}
 			catch { }
 

@@ -12,7 +12,7 @@ namespace DalvaRia.Sidebar.Gadgets
     internal sealed class Clock : Gadget
     {
         private readonly Timer _timer = new Timer { Interval = 1000 };
-        private readonly Font _font = new Font("Sageo UI", 10f, FontStyle.Regular);
+        private readonly Font _font = new Font("Segoe UI", 10f, FontStyle.Regular);
         private ClockData _clock;
         private TimeZoneInfo _timeZone = TimeZoneInfo.Local;
 

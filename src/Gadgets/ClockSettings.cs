@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace DalvaRia.Sidebar.Gadgets
@@ -40,7 +41,7 @@ namespace DalvaRia.Sidebar.Gadgets
 
         internal ClockSettings()
         {
-            _font = new Font("Sageo UI", 10f, FontStyle.Regular);
+            _font = new Font("Segoe UI", 10f, FontStyle.Regular);
             this.Paint += new PaintEventHandler(ClockSettings_Paint);
             Load += new EventHandler(ClockSettings_Load);
             InitializeComponent();
@@ -76,6 +77,10 @@ namespace DalvaRia.Sidebar.Gadgets
             txtName.Text = Settings.ReadString("Title", "");
             pbNameColor.BackColor = Settings.ReadObject<System.Drawing.Color>("TitleColor", System.Drawing.Color.Black);
             string savedTimeZone = Settings.ReadString("TimeZone", TimeZoneInfo.Local.ToSerializedString());
+            // A saved zone that no system zone matches any more (the zone data changed) shows the
+            // local one, as the clock then does.
+            if (!TimeZoneInfo.GetSystemTimeZones().Any(z => z.ToSerializedString() == savedTimeZone))
+                savedTimeZone = TimeZoneInfo.Local.ToSerializedString();
 
             cbTimeZones.Items.Clear();
             foreach (TimeZoneInfo z in TimeZoneInfo.GetSystemTimeZones())
@@ -297,7 +302,7 @@ namespace DalvaRia.Sidebar.Gadgets
                 int strokeOffset = Convert.ToInt32(Math.Ceiling((double)(DrawPen.Width)));
                 Bounds = Rectangle.Inflate(Bounds, -strokeOffset, -strokeOffset);
 
-                GraphicsPath gfxPath = new GraphicsPath();
+                using GraphicsPath gfxPath = new GraphicsPath();
                 gfxPath.AddArc(Bounds.X, Bounds.Y, CornerRadius, CornerRadius, 180, 90);
                 gfxPath.AddArc(Bounds.X + Bounds.Width - CornerRadius, Bounds.Y, CornerRadius, CornerRadius, 270, 90);
                 gfxPath.AddArc(Bounds.X + Bounds.Width - CornerRadius, Bounds.Y + Bounds.Height - CornerRadius,
@@ -306,7 +311,8 @@ namespace DalvaRia.Sidebar.Gadgets
                 gfxPath.CloseAllFigures();
 
 
-                gfx.FillPath(new SolidBrush(FillColor), gfxPath);
+                using (Brush fill = new SolidBrush(FillColor))
+                    gfx.FillPath(fill, gfxPath);
                 gfx.DrawPath(DrawPen, gfxPath);
 
             }
@@ -319,8 +325,8 @@ namespace DalvaRia.Sidebar.Gadgets
         private void pbPreview_Paint(object sender, PaintEventArgs e)
         {
             if (!string.IsNullOrEmpty(txtName.Text))
-                e.Graphics.DrawString(txtName.Text, _font,
-                    new System.Drawing.SolidBrush(pbNameColor.BackColor),
+                using (Brush brush = new System.Drawing.SolidBrush(pbNameColor.BackColor))
+                    e.Graphics.DrawString(txtName.Text, _font, brush,
                     new PointF((this.pbPreview.Width - (int)e.Graphics.MeasureString(txtName.Text, _font).Width) / 2, _nameY));
 
             DateTime d = TimeZoneInfo.ConvertTime(DateTime.Now, TimeZoneInfo.GetSystemTimeZones()[(this.cbTimeZones.SelectedIndex)]);
@@ -381,7 +387,7 @@ namespace DalvaRia.Sidebar.Gadgets
 
         private void pbNameColor_Click(object sender, EventArgs e)
         {
-            ColorDialog cd = new ColorDialog();
+            using ColorDialog cd = new ColorDialog();
             cd.Color = pbNameColor.BackColor;
             if (cd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
@@ -406,6 +412,8 @@ namespace DalvaRia.Sidebar.Gadgets
             _pointer_m = new ClockPointer(cd.Pointer_m);
             _pointer_s = new ClockPointer(cd.Pointer_s);
             _pointer_dot = cd.Pointer_dot;
+            if (_background != null)
+                _background.Dispose();
             _background = new Bitmap(cd.Background);
             _centerPoint = cd.CenterPoint;
             _nameY = cd.NameY;
@@ -442,7 +450,7 @@ namespace DalvaRia.Sidebar.Gadgets
 
         private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            ClockSkinCreator cs = new ClockSkinCreator();
+            using ClockSkinCreator cs = new ClockSkinCreator();
             cs.AddMode = true;
             DialogResult r = cs.ShowDialog();
             if (r == DialogResult.OK)
@@ -482,7 +490,7 @@ namespace DalvaRia.Sidebar.Gadgets
             if (ClockDataExtensions.IsCustom(_index))
             {
                 List<string> clocks = Settings.ReadObject<List<string>>("CUSTOM_CLOCKS", new List<string>());
-                ClockSkinCreator cs = new ClockSkinCreator();
+                using ClockSkinCreator cs = new ClockSkinCreator();
                 cs.AddMode = false;
                 cs.LoadClockImages(ClockDataExtensions.LoadClock(_index, Settings, true));
 

@@ -245,7 +245,9 @@ namespace DalvaRia.Sidebar.Gadgets
                 else
                     playlistLbx.SelectedIndex += 1;
 
-                setPlayState(forcePlay: true);
+                // A changed selection has started the track already.
+                if (playlistLbx.SelectedIndex == _currentId)
+                    setPlayState(forcePlay: true);
             }
         }
 
@@ -259,7 +261,8 @@ namespace DalvaRia.Sidebar.Gadgets
                 else
                     playlistLbx.SelectedIndex -= 1;
 
-                setPlayState(forcePlay: true);
+                if (playlistLbx.SelectedIndex == _currentId)
+                    setPlayState(forcePlay: true);
             }
         }
 
@@ -312,7 +315,7 @@ namespace DalvaRia.Sidebar.Gadgets
 
         private void libraryBtn_OnClick(GControl sender, Point location)
         {
-            FolderBrowserDialog folderBrowser = new FolderBrowserDialog();
+            using FolderBrowserDialog folderBrowser = new FolderBrowserDialog();
             DialogResult _result = DialogResult.None;
 
             _result = folderBrowser.ShowDialog();
@@ -341,7 +344,7 @@ namespace DalvaRia.Sidebar.Gadgets
 
         private void launchBtn_OnClick(GControl sender, Point location)
         {
-            OpenFileDialog openFileDialog = new OpenFileDialog();
+            using OpenFileDialog openFileDialog = new OpenFileDialog();
             DialogResult _result = DialogResult.None;
             openFileDialog.Title = "Select Media File";
             // This dialog also accepts .wav, while drop and folder import take only .mp3.
@@ -387,7 +390,8 @@ namespace DalvaRia.Sidebar.Gadgets
                 playBtn.SetBackgroundForState(GButton.ButtonStates.Down, DalvaRia.Sidebar.Properties.Resources.PauseDown);
                 mediaPlayer.PlayByIndex(playlistLbx.SelectedIndex);
 
-                mediaPlayer.Volume = volumeSlider.Value;
+                // A new track keeps the mute on.
+                mediaPlayer.Volume = muteState == OnState.On ? 0 : volumeSlider.Value;
                 long fileDuration = mediaPlayer.GetFileDuration();
                 // A duration of zero or less leaves the previous maximum in place.
                 if (fileDuration > 0)

@@ -101,7 +101,7 @@ namespace DalvaRia.Sidebar.Gadgets
         private void loadSearchEngineSettings()
         {
             List<SearchEngine> list = this.Settings.ReadObject<List<SearchEngine>>("search_engines", null);
-            if (list == null)
+            if (list == null || list.Count == 0)
             {
                 this.searchEngines = SearchManager.GetDefaultEngines();
                 this.Settings.WriteObject<List<SearchEngine>>("search_engines", this.searchEngines);
