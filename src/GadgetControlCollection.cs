@@ -131,8 +131,9 @@ namespace DalvaRia.Sidebar
         /// <param name="control">The control to insert.</param>
         public void Insert(int index, GControl control)
         {
-            //insert the control, with the parent gadget as its parent as Add sets it
+            //set the parent gadget as the control's parent, as Add does
             control.Parent = this._parent;
+            //insert the control
             control.RequestRefresh += new EventHandler(_parent.item_RequestRefresh);
             // Duplicates are not checked here or in Add. Inserting a control already present lists
             // it twice and hooks the refresh handler twice.

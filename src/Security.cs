@@ -66,7 +66,7 @@ namespace DalvaRia.Sidebar
         {
             // Text that is damaged or was encrypted with another key gives false.
             try { text = DecryptString(text, key + "ENCRYPTION-KEY-PLACEHOLDER"); }
-            catch (Exception) { text = ""; }
+            catch { text = ""; }
             if (text == "") return false;
             else return true;
         }

@@ -113,9 +113,7 @@ namespace DalvaRia.Sidebar.Tests
         {
             Gadget gadget = Input.NewGadget();
             GScrollBar vertical = new GScrollBar(10, 110, 10) { Location = new Point(120, 10), Size = new Size(15, 90) };
-            GScrollBar horizontal = new GScrollBar(10, 110, 10) { Orientation = GScrollBar.Orientations.Horizontal };
-            horizontal.Location = new Point(10, 10);
-            horizontal.Size = new Size(90, 15);
+            GScrollBar horizontal = new GScrollBar(10, 110, 10) { Orientation = GScrollBar.Orientations.Horizontal, Location = new Point(10, 10), Size = new Size(90, 15) };
             gadget.Controls.AddRange(new GControl[] { vertical, horizontal });
 
             using (Bitmap bitmap = new Bitmap(200, 100))

@@ -127,8 +127,7 @@ namespace DalvaRia.Sidebar.Gadgets
                 using (Brush gradient = new LinearGradientBrush(new Point(i * 16 + 8, 35), new Point(i * 16 + 8, 135),
                     Color.Transparent, Color.FromArgb(100, 0, 0, 0)))
                 using (Pen line = new Pen(gradient))
-                    gfx.DrawLine(line, new Point(i * 16 + 8, 35),
-                    new Point(i * 16 + 8, 118));
+                    gfx.DrawLine(line, new Point(i * 16 + 8, 35), new Point(i * 16 + 8, 118));
 
             int row = 0;
             for (int i = 1; i <= daysinmonth; i++)

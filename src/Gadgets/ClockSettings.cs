@@ -327,7 +327,7 @@ namespace DalvaRia.Sidebar.Gadgets
             if (!string.IsNullOrEmpty(txtName.Text))
                 using (Brush brush = new System.Drawing.SolidBrush(pbNameColor.BackColor))
                     e.Graphics.DrawString(txtName.Text, _font, brush,
-                    new PointF((this.pbPreview.Width - (int)e.Graphics.MeasureString(txtName.Text, _font).Width) / 2, _nameY));
+                        new PointF((this.pbPreview.Width - (int)e.Graphics.MeasureString(txtName.Text, _font).Width) / 2, _nameY));
 
             DateTime d = TimeZoneInfo.ConvertTime(DateTime.Now, TimeZoneInfo.GetSystemTimeZones()[(this.cbTimeZones.SelectedIndex)]);
 
