@@ -104,7 +104,7 @@ namespace DalvaRia.Sidebar.Controls
 					if (this.Orientation == Orientations.Vertical)
 					{
 
-						if (new Rectangle(0, 0, 15, 15).Contains(new Point(ml.X, ml.Y)))
+						if (new Rectangle(0, 0, 15, 15).Contains(ml))
 						{
 							// Stepping by one unit Step times clamps at each unit and raises
 							// ValueChanged for every unit. With Step 10 that is ten events and ten
@@ -113,37 +113,37 @@ namespace DalvaRia.Sidebar.Controls
 								this.Value -= 1;
 						}
 						else if (new Rectangle(0, this.Size.Height - 15, 15, 15)
-							.Contains(new Point(ml.X, ml.Y)))
+							.Contains(ml))
 						{
 							for (int i = 0; i < this.Step; i++)
 								this.Value += 1;
 						}
 						else
-							(sender as Timer).Enabled = false;
+							_moveTimer.Enabled = false;
 					}
 					#endregion
 
 					#region Horisontal
 					else
 					{
-						if (new Rectangle(0, 0, 15, 15).Contains(new Point(ml.X, ml.Y)))
+						if (new Rectangle(0, 0, 15, 15).Contains(ml))
 						{
 							for (int i = 0; i < this.Step; i++)
 								this.Value -= 1;
 						}
 						else if (new Rectangle(this.Size.Width - 15, 0, 15, 15)
-							.Contains(new Point(ml.X, ml.Y)))
+							.Contains(ml))
 						{
 							for (int i = 0; i < this.Step; i++)
 								this.Value += 1;
 						}
 						else
-							(sender as Timer).Enabled = false;
+							_moveTimer.Enabled = false;
 					}
 					#endregion
 				}
 				else
-					(sender as Timer).Enabled = false;
+					_moveTimer.Enabled = false;
 			};
 
 			this.Paint += new PaintEventHandler(GScrollBar_Paint);
@@ -151,7 +151,7 @@ namespace DalvaRia.Sidebar.Controls
 			this.MouseLeave += new MouseEventHandler(GScrollBar_MouseLeave);
 			this.MouseDown += new MouseEventHandler(GScrollBar_MouseDown);
 			this.MouseUp += new MouseEventHandler(GScrollBar_MouseUp);
-			this.MouseMove += new MouseEventHandler(GScrollBar_MouseHover);
+			this.MouseMove += new MouseEventHandler(GScrollBar_MouseMove);
 		}
 
 		#endregion
@@ -163,7 +163,7 @@ namespace DalvaRia.Sidebar.Controls
 			_mouseIsDown = false;
 
 			// Recomputes the hover and pressed looks now that the button is up.
-			GScrollBar_MouseHover(sender, e);
+			GScrollBar_MouseMove(sender, e);
 		}
 
 		private void GScrollBar_MouseDown(object sender, MouseEventArgs e)
@@ -172,7 +172,7 @@ namespace DalvaRia.Sidebar.Controls
 
 			// Runs after _mouseIsDown is set, so the buttons show as pressed and a press inside
 			// the track moves the slider straight to the cursor.
-			GScrollBar_MouseHover(sender, e);
+			GScrollBar_MouseMove(sender, e);
 
 			Point ml = new Point(e.X, e.Y);
 
@@ -181,7 +181,7 @@ namespace DalvaRia.Sidebar.Controls
 			if (this.Orientation == Orientations.Vertical)
 			{
 				// If the up button
-				if (new Rectangle(0, 0, 15, 15).Contains(new Point(ml.X, ml.Y)))
+				if (new Rectangle(0, 0, 15, 15).Contains(ml))
 				{
 					this.Value -= this.Step;
 					_moveTimer.Enabled = true;
@@ -189,7 +189,7 @@ namespace DalvaRia.Sidebar.Controls
 
 				// If the down button
 				if (new Rectangle(0, this.Size.Height - 15, 15, 15)
-					.Contains(new Point(ml.X, ml.Y)))
+					.Contains(ml))
 				{
 					this.Value += this.Step;
 					_moveTimer.Enabled = true;
@@ -201,7 +201,7 @@ namespace DalvaRia.Sidebar.Controls
 			else
 			{
 				// If the left button
-				if (new Rectangle(0, 0, 15, 15).Contains(new Point(ml.X, ml.Y)))
+				if (new Rectangle(0, 0, 15, 15).Contains(ml))
 				{
 					this.Value -= this.Step;
 					_moveTimer.Enabled = true;
@@ -209,7 +209,7 @@ namespace DalvaRia.Sidebar.Controls
 
 				// If the right button
 				if (new Rectangle(this.Size.Width - 15, 0, 15, 15)
-					.Contains(new Point(ml.X, ml.Y)))
+					.Contains(ml))
 				{
 					this.Value += this.Step;
 					_moveTimer.Enabled = true;
@@ -222,7 +222,7 @@ namespace DalvaRia.Sidebar.Controls
 		/// Handles MouseMove as well as press and release. It updates all three looks and, while
 		/// the button is down inside the track, drags the slider.
 		/// </summary>
-		private void GScrollBar_MouseHover(object sender, MouseEventArgs e)
+		private void GScrollBar_MouseMove(object sender, MouseEventArgs e)
 		{
 			#region Vertical
 
@@ -255,9 +255,6 @@ namespace DalvaRia.Sidebar.Controls
 					_bottomState = DisplayStates.Normal;
 				}
 
-				// Get the bar rectangle
-				Rectangle barRect = this.GetBarRect(Orientations.Vertical);
-
 				// If mouse is within the track between the buttons
 				if (new Rectangle(0, 15, 15, this.Size.Height - 30).Contains(new Point(e.X, e.Y)))
 				{
@@ -275,7 +272,7 @@ namespace DalvaRia.Sidebar.Controls
 						int topHeight = e.Y - 15 - height / 2;
 						int bottomHeight = this.Size.Height - (15 + topHeight + height) - 15;
 
-						float percent = (float)topHeight / (float)(topHeight + bottomHeight);
+						float percent = (float)topHeight / (topHeight + bottomHeight);
 						// The cursor can sit within half a slider of either end, which would give
 						// a negative or over-1 ratio, so the ratio is clamped to 0..1.
 						if (percent > 1.0f)
@@ -329,9 +326,6 @@ namespace DalvaRia.Sidebar.Controls
 					_bottomState = DisplayStates.Normal;
 				}
 
-				// Get the bar rectangle
-				Rectangle barRect = this.GetBarRect(Orientations.Horizontal);
-
 				// If mouse is within the track between the buttons
 				if (new Rectangle(15, 0, this.Size.Width - 30, 15).Contains(new Point(e.X, e.Y)))
 				{
@@ -343,10 +337,10 @@ namespace DalvaRia.Sidebar.Controls
 						int width = GetBarWidth();
 
 						// Same mapping as the vertical drag, along X.
-						int leftHeight = e.X - 15 - width / 2;
-						int rightHeight = this.Size.Width - (15 + leftHeight + width) - 15;
+						int leftWidth = e.X - 15 - width / 2;
+						int rightWidth = this.Size.Width - (15 + leftWidth + width) - 15;
 
-						float percent = (float)leftHeight / (float)(leftHeight + rightHeight);
+						float percent = (float)leftWidth / (leftWidth + rightWidth);
 						if (percent > 1.0f)
 							percent = 1.0f;
 						else if (percent < 0.0f)
@@ -660,7 +654,7 @@ namespace DalvaRia.Sidebar.Controls
 			{
 				int barHeight = GetBarHeight();
 				int scrollSize = this.Size.Height - 30 - barHeight;
-				float pos = (float)(_value - this.Minimum) / (float)(this.Maximum - this.Minimum);
+				float pos = (float)(_value - this.Minimum) / (this.Maximum - this.Minimum);
 				int yH = 15 + (int)(scrollSize * pos);
 
 				return new Rectangle(0, yH, 15, barHeight);
@@ -668,9 +662,9 @@ namespace DalvaRia.Sidebar.Controls
 			else
 			{
 				int barWidth = GetBarWidth();
-				int scrollSitdth = this.Size.Width - 30 - barWidth;
-				float pos = (float)(_value - this.Minimum) / (float)(this.Maximum - this.Minimum);
-				int xH = 15 + (int)(scrollSitdth * pos);
+				int scrollWidth = this.Size.Width - 30 - barWidth;
+				float pos = (float)(_value - this.Minimum) / (this.Maximum - this.Minimum);
+				int xH = 15 + (int)(scrollWidth * pos);
 
 				return new Rectangle(xH, 0, barWidth, 15);
 			}
@@ -684,14 +678,14 @@ namespace DalvaRia.Sidebar.Controls
 			{
 				// Without Viewable, the length grows as the number of steps falls. Example: range
 				// 100, Step 10, Height 90 gives 12 + 48/10 = 16, truncated.
-				float steps = (float)(this.Maximum - this.Minimum) / (float)this.Step;
+				float steps = (float)(this.Maximum - this.Minimum) / this.Step;
 				height = minSize + (int)((this.Size.Height - (30 + minSize)) / steps);
 			}
 			else
 			{
 				// Length is proportional to the visible share of the range, with 12 as the
 				// minimum. Example: Height 90, Viewable 25, range 100 gives 60 * 25 / 100 = 15.
-				height = (int)((float)((this.Size.Height - 30) * this.Viewable) / (float)(this.Maximum - this.Minimum));
+				height = (int)((float)((this.Size.Height - 30) * this.Viewable) / (this.Maximum - this.Minimum));
 				if (height < minSize)
 					height = minSize;
 			}
@@ -705,12 +699,12 @@ namespace DalvaRia.Sidebar.Controls
 			int width;
 			if (this.Viewable == 0)
 			{
-				float steps = (float)(this.Maximum - this.Minimum) / (float)this.Step;
+				float steps = (float)(this.Maximum - this.Minimum) / this.Step;
 				width = minSize + (int)((this.Size.Width - (30 + minSize)) / steps);
 			}
 			else
 			{
-				width = (int)((float)((this.Size.Width - 30) * this.Viewable) / (float)(this.Maximum - this.Minimum));
+				width = (int)((float)((this.Size.Width - 30) * this.Viewable) / (this.Maximum - this.Minimum));
 				if (width < minSize)
 					width = minSize;
 			}
