@@ -22,7 +22,7 @@ namespace DalvaRia.Sidebar.Gadgets
             SetView(Resources.calendar_single_orange);
             _month = DateTime.Now.Month;
 
-            Paint += Callender_Paint;
+            Paint += Calendar_Paint;
 
             Load += (sender, e) =>
             {
@@ -81,7 +81,7 @@ namespace DalvaRia.Sidebar.Gadgets
             LoadBackground();
         }
 
-        private void Callender_Paint(object sender, PaintEventArgs e)
+        private void Calendar_Paint(object sender, PaintEventArgs e)
         {
             using Brush textcolor = new SolidBrush(Settings.ReadObject<Color>("TextColor", Color.White));
             var selectbackground = Settings.ReadObject<Color>("SelectBackground", Color.White);
@@ -94,10 +94,10 @@ namespace DalvaRia.Sidebar.Gadgets
             var shadow = Settings.ReadBool("UseTextShadow", true);
 
             // The month name comes from the viewed month, but the year comes from today.
-            string coutput =
+            string header =
                 new DateTime(DateTime.Now.Year, _month, 1).ToString("MMM") + " " + DateTime.Now.ToString("yy");
-            if (shadow) gfx.DrawString(coutput, fnt, Brushes.Black, new PointF(46, 21));
-            gfx.DrawString(coutput, fnt, textcolor, new PointF(45, 20));
+            if (shadow) gfx.DrawString(header, fnt, Brushes.Black, new PointF(46, 21));
+            gfx.DrawString(header, fnt, textcolor, new PointF(45, 20));
 
             int day = DateTime.Now.Day;
             int daysinmonth = DateTime.DaysInMonth(DateTime.Now.Year, _month);

@@ -208,12 +208,12 @@ namespace DalvaRia.Sidebar.Gadgets
 			try
 			{
 				using Bitmap source = Utils.Picture.FromFile(path);
-				Bitmap image2 = new Bitmap(131, 141);
-				using(Graphics g = Graphics.FromImage(image2))
+				Bitmap scaled = new Bitmap(131, 141);
+				using(Graphics g = Graphics.FromImage(scaled))
 				{
 					g.DrawImage(source, 0, 0, 131, 141);
 				}
-				image = image2;
+				image = scaled;
 
 				return true;
 			}
@@ -411,7 +411,7 @@ namespace DalvaRia.Sidebar.Gadgets
 			this.cCurrentTextColor.Name = "cCurrentTextColor";
 			this.cCurrentTextColor.Size = new Size(16, 16);
 			this.cCurrentTextColor.TabIndex = 19;
-			this.cCurrentTextColor.Click += new EventHandler(this.cCurrrentTextColor_Click);
+			this.cCurrentTextColor.Click += new EventHandler(this.cCurrentTextColor_Click);
 			// 
 			// cCurrentBackground
 			// 
@@ -546,7 +546,7 @@ namespace DalvaRia.Sidebar.Gadgets
 			this.Controls.Add(this.label1);
 			this.Name = "CalendarSettings";
 			this.Size = new Size(292, 392);
-			this.Paint += new PaintEventHandler(this.CallendarSettings_Paint);
+			this.Paint += new PaintEventHandler(this.CalendarSettings_Paint);
 			((ISupportInitialize)(this.pbRemove)).EndInit();
 			((ISupportInitialize)(this.pictureBox1)).EndInit();
 			((ISupportInitialize)(this.btnNext)).EndInit();
@@ -558,7 +558,7 @@ namespace DalvaRia.Sidebar.Gadgets
 
 		#region Custom
 
-		private void CallendarSettings_Paint(Object sender, PaintEventArgs e)
+		private void CalendarSettings_Paint(Object sender, PaintEventArgs e)
 		{
 			Graphics g = e.Graphics;
 			int x = 10;
@@ -579,36 +579,36 @@ namespace DalvaRia.Sidebar.Gadgets
 			try
 			{
 				//-- Подправить размеры для контура
-				int num = Convert.ToInt32(Math.Ceiling(DrawPen.Width));
+				int strokeOffset = Convert.ToInt32(Math.Ceiling(DrawPen.Width));
 
 				//-- Удаляем контур
-				Bounds = Rectangle.Inflate(Bounds, -num, -num);
+				Bounds = Rectangle.Inflate(Bounds, -strokeOffset, -strokeOffset);
 
 				//-- Создаём траекторию
-				using GraphicsPath Path = new GraphicsPath();
+				using GraphicsPath gfxPath = new GraphicsPath();
 
 				//-- Добавляем всё, что нам нужно
-				Path.AddArc(Bounds.X, Bounds.Y, CornerRadius, CornerRadius, 180, 90);
+				gfxPath.AddArc(Bounds.X, Bounds.Y, CornerRadius, CornerRadius, 180, 90);
 				// The arcs run clockwise from the top-left, and CloseAllFigures joins them with
 				// the straight edges.
-				Path.AddArc(Bounds.X + Bounds.Width - CornerRadius, Bounds.Y, CornerRadius, CornerRadius, 270, 90);
-				Path.AddArc(Bounds.X + Bounds.Width - CornerRadius, Bounds.Y + Bounds.Height - CornerRadius, CornerRadius, CornerRadius, 0, 90);
-				Path.AddArc(Bounds.X, Bounds.Y + Bounds.Height - CornerRadius, CornerRadius, CornerRadius, 90, 90);
+				gfxPath.AddArc(Bounds.X + Bounds.Width - CornerRadius, Bounds.Y, CornerRadius, CornerRadius, 270, 90);
+				gfxPath.AddArc(Bounds.X + Bounds.Width - CornerRadius, Bounds.Y + Bounds.Height - CornerRadius, CornerRadius, CornerRadius, 0, 90);
+				gfxPath.AddArc(Bounds.X, Bounds.Y + Bounds.Height - CornerRadius, CornerRadius, CornerRadius, 90, 90);
 
 				//-- Закрываем
-				Path.CloseAllFigures();
+				gfxPath.CloseAllFigures();
 
 				//-- Рисуем заливку
 				using(Brush fill = new SolidBrush(FillColor))
-					gfx.FillPath(fill, Path);
+					gfx.FillPath(fill, gfxPath);
 
 				//-- Рисуем контур
-				gfx.DrawPath(DrawPen, Path);
+				gfx.DrawPath(DrawPen, gfxPath);
 			}
-			catch(Exception exception1)
+			catch(Exception ex)
 			{
 				//-- Выводим ошибку
-				System.Windows.Forms.MessageBox.Show(exception1.Message);
+				System.Windows.Forms.MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -629,7 +629,7 @@ namespace DalvaRia.Sidebar.Gadgets
 			this.pbPreview.Refresh();
 		}
 
-		private void cCurrrentTextColor_Click(Object sender, EventArgs e)
+		private void cCurrentTextColor_Click(Object sender, EventArgs e)
 		{
 			ColorDialog dialog = new ColorDialog();
 			dialog.Color = this.cCurrentTextColor.BackColor;
@@ -680,7 +680,7 @@ namespace DalvaRia.Sidebar.Gadgets
 			Graphics g = e.Graphics;
 			using Font fnt = new Font("verdana", 7, FontStyle.Bold);
 			using Font fntSmaller = new Font("verdana", 7, FontStyle.Bold);
-			Boolean firstDay = this.rbMonday.Checked;
+			Boolean mondayFirst = this.rbMonday.Checked;
 			Boolean showShadow = this.cbShadow.Checked;
 
 			String header = new DateTime(DateTime.Now.Year, _currentMonth, DateTime.Now.Day).ToString("MMM") + " " + DateTime.Now.ToString("yy");
@@ -695,7 +695,7 @@ namespace DalvaRia.Sidebar.Gadgets
 			int _daysInThisMonth = DateTime.DaysInMonth(DateTime.Now.Year, _currentMonth);
 			char[] _weekDay = new char[7];
 
-			if(firstDay)
+			if(mondayFirst)
 				for(Int32 i = 0; i < 7; i++)
 					_weekDay[i] = this.GetCharForDay(i + 1);
 			else
@@ -727,7 +727,7 @@ namespace DalvaRia.Sidebar.Gadgets
 				// wraps from -1 to 6.
 				int _thisDayOfWeek = (Int32)new DateTime(DateTime.Now.Year, _currentMonth, i).DayOfWeek;
 
-				if(firstDay)
+				if(mondayFirst)
 					if((--_thisDayOfWeek) < 0)
 						_thisDayOfWeek = 6;
 
