@@ -240,7 +240,7 @@ namespace DalvaRia.Sidebar.Gadgets
             llAdd.TabIndex = 36;
             llAdd.TabStop = true;
             llAdd.Text = "Add...";
-            llAdd.LinkClicked += new LinkLabelLinkClickedEventHandler(this.linkLabel1_LinkClicked);
+            llAdd.LinkClicked += new LinkLabelLinkClickedEventHandler(this.llAdd_LinkClicked);
             pbEdit.BackColor = Color.Transparent;
             pbEdit.BackgroundImage = Properties.Resources.image_edit;
             pbEdit.Location = new Point(213, 68);
@@ -299,7 +299,7 @@ namespace DalvaRia.Sidebar.Gadgets
         {
             try
             {
-                int strokeOffset = Convert.ToInt32(Math.Ceiling((double)(DrawPen.Width)));
+                int strokeOffset = Convert.ToInt32(Math.Ceiling(DrawPen.Width));
                 Bounds = Rectangle.Inflate(Bounds, -strokeOffset, -strokeOffset);
 
                 using GraphicsPath gfxPath = new GraphicsPath();
@@ -341,8 +341,6 @@ namespace DalvaRia.Sidebar.Gadgets
 
             if (_centerPoint.X != 0 && _centerPoint.Y != 0)
                 centerPoint = _centerPoint;
-
-            Rectangle r = e.ClipRectangle;
 
             if (_pointer_h != null)
                 _pointer_h.Draw(e.Graphics, h_angle, centerPoint);
@@ -448,12 +446,11 @@ namespace DalvaRia.Sidebar.Gadgets
             System.GC.Collect();
         }
 
-        private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void llAdd_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             using ClockSkinCreator cs = new ClockSkinCreator();
             cs.AddMode = true;
-            DialogResult r = cs.ShowDialog();
-            if (r == DialogResult.OK)
+            if (cs.ShowDialog() == DialogResult.OK)
             {
                 string s = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)
                     + "\\DalvaRia\\SideBar" + "\\BuildIn\\Clock";
@@ -479,8 +476,7 @@ namespace DalvaRia.Sidebar.Gadgets
         {
             if (ClockDataExtensions.IsCustom(_index))
             {
-                int i;
-                ClockDataExtensions.DeleteAtIndex(i = _index--, Settings);
+                ClockDataExtensions.DeleteAtIndex(_index--, Settings);
                 LoadClockImages();
             }
         }
@@ -505,7 +501,7 @@ namespace DalvaRia.Sidebar.Gadgets
 
                     cs.Data.Save(s);
                     
-                    clocks[_index-8] = s;
+                    clocks[_index - ClockDataExtensions.BUILT_IN_COUNT] = s;
                     Settings.WriteObject<List<string>>("CUSTOM_CLOCKS", clocks);
                     Settings.Save();
                     
