@@ -316,10 +316,7 @@ namespace DalvaRia.Sidebar.Gadgets
         private void libraryBtn_OnClick(GControl sender, Point location)
         {
             using FolderBrowserDialog folderBrowser = new FolderBrowserDialog();
-            DialogResult _result = DialogResult.None;
-
-            _result = folderBrowser.ShowDialog();
-            if (_result == DialogResult.OK)
+            if (folderBrowser.ShowDialog() == DialogResult.OK)
             {
                 try
                 {
@@ -345,13 +342,11 @@ namespace DalvaRia.Sidebar.Gadgets
         private void launchBtn_OnClick(GControl sender, Point location)
         {
             using OpenFileDialog openFileDialog = new OpenFileDialog();
-            DialogResult _result = DialogResult.None;
             openFileDialog.Title = "Select Media File";
             // This dialog also accepts .wav, while drop and folder import take only .mp3.
             openFileDialog.Filter = "MP3 FILE|*.mp3|WAV FILE|*.wav";
 
-            _result = openFileDialog.ShowDialog();
-            if (_result == DialogResult.OK)
+            if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
                 if (File.Exists(openFileDialog.FileName))
                 {

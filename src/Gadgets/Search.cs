@@ -44,7 +44,6 @@ namespace DalvaRia.Sidebar.Gadgets
 
         private void search_Paint(object sender, PaintEventArgs e)
         {
-            Graphics g = e.Graphics;
         }
 
         private void Search_SettingsDialogClosed(DialogResult dlgr)
@@ -72,7 +71,7 @@ namespace DalvaRia.Sidebar.Gadgets
             searchBtn = new GButton();
             this.searchBtn.Location = new System.Drawing.Point(102, 11);
             this.searchBtn.Size = new System.Drawing.Size(16, 16);
-            this.searchBtn.OnLeftClick += new GControl.MouseClickedEventHandler(searchBtn_OnRightClick);
+            this.searchBtn.OnLeftClick += new GControl.MouseClickedEventHandler(searchBtn_OnClick);
             this.searchBtn.SetBackgroundForState(
                         GButton.ButtonStates.Normal,
                         global::DalvaRia.Sidebar.Properties.Resources.search_normal);
@@ -93,7 +92,7 @@ namespace DalvaRia.Sidebar.Gadgets
         {
         }
 
-        private void searchBtn_OnRightClick(GControl sender, Point Location)
+        private void searchBtn_OnClick(GControl sender, Point Location)
         {
             SearchManager.Search(currentEngine, this.searchTbx.Text);
         }
