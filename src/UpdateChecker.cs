@@ -46,7 +46,7 @@ namespace DalvaRia.Sidebar
         private Thread _versionCheckThread;
         private DisplayMode _displayMode;
         private NotifyIcon _icon;
-        private bool _isBussy = false;
+        private bool _isBusy = false;
         private SynchronizationContext _uiContext;
 
         #region CheckForUpdates
@@ -82,9 +82,9 @@ namespace DalvaRia.Sidebar
             }
 
             // Make the async worker thread
-            if (!_isBussy)
+            if (!_isBusy)
             {
-                _isBussy = true;
+                _isBusy = true;
                 _displayMode = mode;
                 _uiContext = SynchronizationContext.Current ?? new SynchronizationContext();
 
@@ -103,7 +103,7 @@ namespace DalvaRia.Sidebar
             {
                 _versionCheckThread.Abort();
                 _versionCheckThread = null;
-                _isBussy = false;
+                _isBusy = false;
             }
             if (_icon != null)
             {
@@ -131,7 +131,7 @@ namespace DalvaRia.Sidebar
 
             // Cleared only after the handler returns, so no new check can start while the message
             // box is open.
-            _isBussy = false;
+            _isBusy = false;
         }
 
         #endregion
@@ -176,14 +176,14 @@ namespace DalvaRia.Sidebar
                 if (nodeVersion != null)
                 {
                     // Clone current culture
-                    CultureInfo japCul = (CultureInfo)CultureInfo.CurrentCulture.Clone();
+                    CultureInfo culture = (CultureInfo)CultureInfo.CurrentCulture.Clone();
 
                     // Set value type to a point format
-                    japCul.NumberFormat.CurrencyDecimalSeparator = ".";
+                    culture.NumberFormat.CurrencyDecimalSeparator = ".";
 
-                    float game_version = float.Parse(nodeVersion.InnerText, NumberStyles.Any, japCul);
+                    float server_version = float.Parse(nodeVersion.InnerText, NumberStyles.Any, culture);
 
-                    return (game_version > app_version);
+                    return (server_version > app_version);
                 }
                 else
                     return false;
@@ -196,22 +196,22 @@ namespace DalvaRia.Sidebar
 
         #region ShowMessage
 
-        delegate void ShowMessageHandler(bool succes, DisplayMode mode);
+        delegate void ShowMessageHandler(bool success, DisplayMode mode);
         private event ShowMessageHandler ShowMessage;
 
         /// <summary>
         /// The balloon tip or the message box appears only when a newer version was found.
         /// </summary>
-        private void UpdateChecker_ShowMessage(bool succes, DisplayMode mode)
+        private void UpdateChecker_ShowMessage(bool success, DisplayMode mode)
         {
             if (mode == DisplayMode.MessageBalloon)
             {
-                if (succes)
+                if (success)
                 {
                     _icon.ShowBalloonTip(3);
                 }
             }
-            else if (succes)
+            else if (success)
             {
                 if (MessageBox.Show(MESSAGEBOX_MESSAGE, "Updates found.", MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
                     Shell.Open(DOWNLOADUPDATE_URL);

@@ -189,7 +189,7 @@ namespace DalvaRia.Sidebar.Tests
             using (new MainForm(checker))
             {
                 checker.CheckForUpdates(UpdateChecker.DisplayMode.MessageBalloon);
-                FieldInfo busy = typeof(UpdateChecker).GetField("_isBussy", BindingFlags.Instance | BindingFlags.NonPublic);
+                FieldInfo busy = typeof(UpdateChecker).GetField("_isBusy", BindingFlags.Instance | BindingFlags.NonPublic);
                 // The result is shown on this thread, so the check waits until this thread takes
                 // its messages.
                 Thread.Sleep(1000);
