@@ -13,7 +13,7 @@ namespace DalvaRia.Sidebar
                 ProgrammID = "CytaNia",
                 Description = "CytaNia Gadget",
                 Icon = Application.StartupPath + @"\icons\gadget_icon.ico",
-                Application = Application.ExecutablePath.ToString()
+                Application = Application.ExecutablePath
             };
             FileExtensionAssociation extension_Cwgp = new FileExtensionAssociation()
             {
@@ -21,7 +21,7 @@ namespace DalvaRia.Sidebar
                 ProgrammID = "CytaNiaPack",
                 Description = "CytaNia Gadget Pack",
                 Icon = Application.StartupPath + @"\icons\pack_icon.ico",
-                Application = Application.ExecutablePath.ToString()
+                Application = Application.ExecutablePath
             };
 
             try

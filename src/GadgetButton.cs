@@ -54,7 +54,7 @@ namespace DalvaRia.Sidebar
         private ManagerGadgetObject _gadget;
 
         private System.Windows.Forms.ContextMenuStrip gadgetMenuStrip;
-        private System.Windows.Forms.ToolStripMenuItem plageGadgetOnScreenToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem placeGadgetOnScreenToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem gadgetInfoToolStripMenuItem1;
         private System.Windows.Forms.ToolStripMenuItem removeGadgetToolStripMenuItem1;
         private System.Windows.Forms.PictureBox pbIcon;
@@ -128,7 +128,7 @@ namespace DalvaRia.Sidebar
         {
             // Texts are fetched on every opening so a changed language shows up; the designer
             // texts only appear if this never runs.
-            plageGadgetOnScreenToolStripMenuItem.Text = LanguageManager.GetValue("Main_PlaceGadgetOnScreen");
+            placeGadgetOnScreenToolStripMenuItem.Text = LanguageManager.GetValue("Main_PlaceGadgetOnScreen");
             gadgetInfoToolStripMenuItem1.Text = LanguageManager.GetValue("Main_GadgetInfo");
             removeGadgetToolStripMenuItem1.Text = LanguageManager.GetValue("Main_RemoveGadget");
 
@@ -187,7 +187,7 @@ namespace DalvaRia.Sidebar
         }
         #endregion
 
-        private void plageGadgetOnScreenToolStripMenuItem_Click(object sender, EventArgs e)
+        private void placeGadgetOnScreenToolStripMenuItem_Click(object sender, EventArgs e)
         {
             GadgetManager.AddGadgetToActive(_gadget);
         }
@@ -226,7 +226,7 @@ namespace DalvaRia.Sidebar
         {
             this.components = new System.ComponentModel.Container();
             this.gadgetMenuStrip = new System.Windows.Forms.ContextMenuStrip(this.components);
-            this.plageGadgetOnScreenToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.placeGadgetOnScreenToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.gadgetInfoToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
             this.removeGadgetToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
             this.pbIcon = new System.Windows.Forms.PictureBox();
@@ -238,19 +238,19 @@ namespace DalvaRia.Sidebar
             // gadgetMenuStrip
             // 
             this.gadgetMenuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.plageGadgetOnScreenToolStripMenuItem,
+            this.placeGadgetOnScreenToolStripMenuItem,
             this.gadgetInfoToolStripMenuItem1,
             this.removeGadgetToolStripMenuItem1});
             this.gadgetMenuStrip.Name = "gadgetMenuStrip";
             this.gadgetMenuStrip.Size = new System.Drawing.Size(198, 70);
             // 
-            // plageGadgetOnScreenToolStripMenuItem
+            // placeGadgetOnScreenToolStripMenuItem
             // 
-            this.plageGadgetOnScreenToolStripMenuItem.Image = global::DalvaRia.Sidebar.Properties.Resources.add;
-            this.plageGadgetOnScreenToolStripMenuItem.Name = "plageGadgetOnScreenToolStripMenuItem";
-            this.plageGadgetOnScreenToolStripMenuItem.Size = new System.Drawing.Size(197, 22);
-            this.plageGadgetOnScreenToolStripMenuItem.Text = "Place Gadget on screen";
-            this.plageGadgetOnScreenToolStripMenuItem.Click += new System.EventHandler(this.plageGadgetOnScreenToolStripMenuItem_Click);
+            this.placeGadgetOnScreenToolStripMenuItem.Image = global::DalvaRia.Sidebar.Properties.Resources.add;
+            this.placeGadgetOnScreenToolStripMenuItem.Name = "placeGadgetOnScreenToolStripMenuItem";
+            this.placeGadgetOnScreenToolStripMenuItem.Size = new System.Drawing.Size(197, 22);
+            this.placeGadgetOnScreenToolStripMenuItem.Text = "Place Gadget on screen";
+            this.placeGadgetOnScreenToolStripMenuItem.Click += new System.EventHandler(this.placeGadgetOnScreenToolStripMenuItem_Click);
             // 
             // gadgetInfoToolStripMenuItem1
             // 

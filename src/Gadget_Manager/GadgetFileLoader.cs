@@ -13,7 +13,7 @@ namespace DalvaRia.Sidebar.Gadget_Manager
             {
                 string uniqueid = Security.CreateId();
 
-                string gadgetTempFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\DalvaRia\SideBar\GadgetData\" + uniqueid + @"\";
+                string gadgetFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\DalvaRia\SideBar\GadgetData\" + uniqueid + @"\";
                 ZipFile zip;
                 try { zip = ZipFile.Read(filepath); }
                 catch { return null; }
@@ -21,20 +21,20 @@ namespace DalvaRia.Sidebar.Gadget_Manager
                 zip.Password = "{GADGET-PACKAGE-PASSWORD}";
                 foreach (ZipEntry e in zip)
                 {
-                    if (!IsInsideFolder(gadgetTempFolder, e.FileName))
+                    if (!IsInsideFolder(gadgetFolder, e.FileName))
                     {
                         zip.Dispose();
                         return null;
                     }
                 }
-                try { foreach (ZipEntry e in zip) e.Extract(gadgetTempFolder, ExtractExistingFileAction.OverwriteSilently); }
+                try { foreach (ZipEntry e in zip) e.Extract(gadgetFolder, ExtractExistingFileAction.OverwriteSilently); }
                 finally { zip.Dispose(); }
 
-                GadgetConfigFileFormat file = GadgetConfigFileFormat.FromFile(gadgetTempFolder + "cwgadget.config");
-                if (File.Exists(gadgetTempFolder + "cwgadget.config")) File.Delete(gadgetTempFolder + "cwgadget.config");
+                GadgetConfigFileFormat file = GadgetConfigFileFormat.FromFile(gadgetFolder + "cwgadget.config");
+                if (File.Exists(gadgetFolder + "cwgadget.config")) File.Delete(gadgetFolder + "cwgadget.config");
                 if (file != null)
                 {
-                    ManagerGadgetObject mg_gadget = new ManagerGadgetObject { UniquegadgetId = uniqueid, Name = file.Name, Description = file.Description, Thumbnail = file.Thumbnail, CopyRights = file.CopyRights, Website = file.Website, Developer = file.Developer, DllPath = gadgetTempFolder + file.DllPath, DllHash = file.DllHash };
+                    ManagerGadgetObject mg_gadget = new ManagerGadgetObject { UniquegadgetId = uniqueid, Name = file.Name, Description = file.Description, Thumbnail = file.Thumbnail, CopyRights = file.CopyRights, Website = file.Website, Developer = file.Developer, DllPath = gadgetFolder + file.DllPath, DllHash = file.DllHash };
 
                     GadgetInfoForm gf = new GadgetInfoForm();
                     gf.AddExtraOptionPanel();
@@ -44,7 +44,7 @@ namespace DalvaRia.Sidebar.Gadget_Manager
                     else
                     {
                         //Cancel installation
-                        if (Directory.Exists(gadgetTempFolder)) Directory.Delete(gadgetTempFolder, true);
+                        if (Directory.Exists(gadgetFolder)) Directory.Delete(gadgetFolder, true);
                         return null;
                     }
                 }
@@ -102,11 +102,11 @@ namespace DalvaRia.Sidebar.Gadget_Manager
 
         internal static void UninstallGadgetFromId(string uniqueId)
         {
-            string gadgetTempFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\DalvaRia\SideBar\GadgetData\" + uniqueId + @"\";
+            string gadgetFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\DalvaRia\SideBar\GadgetData\" + uniqueId + @"\";
             
             try
             {
-            if (Directory.Exists(gadgetTempFolder)) Directory.Delete(gadgetTempFolder, true);
+            if (Directory.Exists(gadgetFolder)) Directory.Delete(gadgetFolder, true);
             }
             catch { }
         }
